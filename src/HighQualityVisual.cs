@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component has no runtime effect.
+/// </summary>
+public class HighQualityVisual : MonoBehaviour {
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+}
