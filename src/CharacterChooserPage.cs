@@ -1,4 +1,3 @@
-using StoryBuilder.Services;
 using System;
 using System.Collections.Generic;
 using UnityCore;

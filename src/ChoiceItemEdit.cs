@@ -27,7 +27,7 @@ public class ChoiceItemEdit : MonoBehaviour
     public ChoiceOptionType SelectedType { get; set; }
     private void BindSelectedType()
     {
-        bool isContinue = (SelectedType == ChoiceOptionType.Continue);
+        bool isContinue = (SelectedType == ChoiceOptionType.ContinueStory);
         // The button text, and only one of the two images, reflect the selected type.
         BranchButtonText.text = isContinue ? "the current story continues" : "a new story branch starts";
         BranchButtonContinueImage.gameObject.SetActive(isContinue);
@@ -73,9 +73,9 @@ public class ChoiceItemEdit : MonoBehaviour
 
         View.SetClickHandler("continue", () =>
         {
-            bool isContinue = (SelectedType == ChoiceOptionType.Continue);
+            bool isContinue = (SelectedType == ChoiceOptionType.ContinueStory);
             // Toggles between the two types; any other type becomes Continue.
-            SelectedType = (isContinue) ? ChoiceOptionType.NewLink : ChoiceOptionType.Continue;
+            SelectedType = (isContinue) ? ChoiceOptionType.StartNewStory : ChoiceOptionType.ContinueStory;
             BindSelectedType();
         });
     }
@@ -91,7 +91,7 @@ public class ChoiceItemEdit : MonoBehaviour
 
         View.SetInputText("option", string.Empty);
         // Every visit starts a fresh option of type Continue with empty text.
-        SelectedType = ChoiceOptionType.Continue;
+        SelectedType = ChoiceOptionType.ContinueStory;
         BindSelectedType();
     }
     public void UiDeactivated()

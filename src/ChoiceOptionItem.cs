@@ -40,7 +40,7 @@ public class ChoiceOptionItem : MonoBehaviour
 		BranchButton.onClick.AddListener(() =>
 		{
 			// The button shows for any positive NewStoryId, but only NewStory options navigate.
-			if (Data.Type == ChoiceOptionType.NewStory)
+			if (Data.Type == ChoiceOptionType.StartNewStory)
 			{
 				if (Data.NewStoryId > 0)
 				{

@@ -71,8 +71,8 @@ public class FindItemsPage : MonoBehaviour
     }
     private void InventorySelected(string id)
     {
-        // Only the selected id is kept, stored as the item's name.
-        SpecificPart.Item = new TordaVik.StoryBuilder.InventoryObject() { Name = id };
+        // Only the selected id is kept; the story spawns the item by it.
+        SpecificPart.Item = new TordaVik.StoryBuilder.InventoryObject() { Id = long.Parse(id) };
         View.UI.CloseModalScreen("InventoryList");
         View.Button["item"].SetButtonText(id);
     }

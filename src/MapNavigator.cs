@@ -5,7 +5,6 @@ using Evlanix.StoryBuilder.StoryParts;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityCore;
-using StoryBuilder.Services;
 
 public class MapNavigator : MonoBehaviour, IPointerDownHandler
 {

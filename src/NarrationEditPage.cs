@@ -41,7 +41,7 @@ public class NarrationEditPage : MonoBehaviour
         {
             var data = PartData.PartData as Talk;
             PartData.StoryPartID = SaveRequest.Result;
-            data.PartTypeID = SaveRequest.Result;
+            data.StoryPartID = SaveRequest.Result;
 
             View.UI.Back();
         }

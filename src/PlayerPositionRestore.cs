@@ -13,7 +13,7 @@ using Selnetor;
 /// </summary>
 public class PlayerPositionRestore : MonoBehaviour
 {
-    public static Action<PartTypeInfo> OnSelected { get; set; }
+    public static Action<StoryPartType> OnSelected { get; set; }
 
     public ScrollableItemList scrollList;
     private bool hasInitialized;

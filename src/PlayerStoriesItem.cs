@@ -2,7 +2,6 @@ using System;
 using Evlanix.StoryBuilder;
 using Evlanix.StoryBuilder.Data;
 using Evlanix.StoryBuilder.Data.StoryParts;
-using Evlanix.StoryBuilder.Story;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using Evlanix.StoryBuilder;
 using Evlanix.StoryBuilder.Data.StoryParts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Assets.scripts.sb_app;
 
 /// <summary>
 /// Story list for players, or for one author when IsAuthorStoryList is set.

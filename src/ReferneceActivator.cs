@@ -1,4 +1,3 @@
-using Assets.Scripts.Selnetor.StoryBuilder;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Selnetor.StoryBuilder;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -6,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Selnetor;
 using Selnetor.OfflineData;
-using Selnetor.Scripts.StoryElements;
 using TordaVik.StoryBuilder;
 
 public class SceneLoadedPostScript : MonoBehaviour

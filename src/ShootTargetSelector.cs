@@ -1,4 +1,3 @@
-using Assets.Scripts.Selnetor.StoryBuilder;
 using System;
 using System.Collections.Generic;
 using Evlanix.StoryBuilder;

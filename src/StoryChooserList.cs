@@ -1,13 +1,13 @@
 using BelveRio.Core;
 using System.Collections.Generic;
-using Tsouris.StoryBuilder;
-using Tsouris.StoryBuilder.Data.StoryParts;
+using Evlanix.StoryBuilder;
+using Evlanix.StoryBuilder.Data.StoryParts;
 using UnityEngine;
 
 public class StoryChooserList : MonoBehaviour {
 
     private ScrollableItemList scrollList;
-    private UnityXmlService<List<KeyVal>> AllStoriesRequest = new UnityXmlService<List<KeyVal>>();
+    private UnityXmlService<List<StoryExport>> AllStoriesRequest = new UnityXmlService<List<StoryExport>>();
     private WWW www;
     private GameObject parentObject;
 
@@ -41,7 +41,7 @@ public class StoryChooserList : MonoBehaviour {
         
         // The request is polled every frame. The list is rebound each time a response resolves.
         if (AllStoriesRequest.AttemptResolveReesponse()) {
-            scrollList.BindableList.BindList(AllStoriesRequest.Result, x => x.Key, x => x.Value);
+            scrollList.BindableList.BindList(AllStoriesRequest.Result, x => x.Title, x => x.StoryID);
         }
     }
 

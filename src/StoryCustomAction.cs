@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Evlanix.StoryBuilder;
 using Evlanix.StoryBuilder.Data;
-using Evlanix.StoryBuilder.Parts.Common;
 using Evlanix.StoryBuilder.StoryParts;
 using UnityEngine;
 using TordaVik.StoryBuilder;

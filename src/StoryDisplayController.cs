@@ -63,7 +63,7 @@ public class StoryDisplayController : MonoBehaviour {
     /// <param name="characterName">Name of the character.</param>
     /// <param name="text">Text.</param>
     /// <param name="image">Image.</param>
-    public void SetDialog(string characterName, string text, Sprite image) {
+    public void SetDialog(string characterName, string text, Sprite image = null) {
 
         Dialog.SetTalk(characterName, text, string.Empty);
 

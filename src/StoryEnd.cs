@@ -1,5 +1,5 @@
 using TordaVik.StoryBuilder;
-using Tsouris.StoryBuilder.Data.StoryParts;
+using Evlanix.StoryBuilder.Data.StoryParts;
 using System;
 using UnityEngine;
 using System.Text;
@@ -20,9 +20,9 @@ public class StoryEnd : MonoBehaviour, IGameStoryPart {
     /// The end data chunk we'll use to populate our gui
     /// </summary>
     /// <value>The end data.</value>
-    public Tsouris.StoryBuilder.StoryParts.End EndData { get; private set; }
+    public Evlanix.StoryBuilder.StoryParts.End EndData { get; private set; }
 
-    public void SetData(Tsouris.StoryBuilder.StoryParts.End end) {
+    public void SetData(Evlanix.StoryBuilder.StoryParts.End end) {
         this.EndData = end;
     }
 
@@ -75,7 +75,7 @@ public class StoryEnd : MonoBehaviour, IGameStoryPart {
 
         if (this.Inventory != null) {
             foreach (var item in this.Inventory.Items) {
-                if (item.StoryPartRelationship == TordaVik.StoryBuilder.StoryInventoryRelationship.GiveToPlayer) {
+                if (item.StoryPartRelationship == TordaVik.StoryBuilder.StoryInventoryRelationship.ReceivedOnPlay) {
                     sb.AppendFormat(" {0},", item.Title);
                 }
             }

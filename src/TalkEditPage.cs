@@ -22,7 +22,7 @@ public class TalkEditPage : MonoBehaviour
     }
 
     /// <summary>
-    /// On success the returned ID is stored as the part ID and also as the talk's PartTypeID.
+    /// On success the returned ID is stored as the part ID and also as the talk's StoryPartID.
     /// </summary>
     void Update()
     {
@@ -31,7 +31,7 @@ public class TalkEditPage : MonoBehaviour
             var talk = PartData.PartData as Talk;
 
             PartData.StoryPartID = SaveRequest.Result;
-            talk.PartTypeID = SaveRequest.Result;
+            talk.StoryPartID = SaveRequest.Result;
 
             View.UI.Back();
         }

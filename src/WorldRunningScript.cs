@@ -17,11 +17,11 @@ public class WorldRunningScript : MonoBehaviour
     {
         // The mouse lock is driven only for desktop-only controls in desktop menu mode. Otherwise
         // its state is left untouched.
-        if (MobileControls.Mode == MobileController.MobileControllerMode.DesktopOnly && _lockMouse != null && MobileUIManager.Current.Manager.Mode == MenuMode.Desktop)
+        if (MobileControls.Mode == MobileController.MobileControllerMode.DesktopOnly && _lockMouse != null && MobileUIManager.Current.Manager.MenuLayout == MenuMode.Desktop)
         {
             // The mouse is locked while no menu or game display is open, so the cursor is freed
             // whenever one appears.
-            if (!MobileUIManager.Current.Manager.IsMenuOpen && !TordaVik.StoryBuilder.Core.StoryContext.Current.Displays.AreAnyGameDisplaysOpen)
+            if (!MobileUIManager.Current.Manager.IsMenuOpen && !StoryContext.Current.Displays.AreAnyGameDisplaysOpen)
             {
                 _lockMouse.SetActive(true);
             }

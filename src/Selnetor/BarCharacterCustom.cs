@@ -5,7 +5,6 @@ using System.Linq;
 using Evlanix.StoryBuilder.Data.StoryParts;
 using UnityEngine;
 using UnityEngine.UI;
-using Selnetor.StoryWriter;
 
 namespace Selnetor
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Evlanix.StoryBuilder.StoryParts;
 using Selnetor;
-using Selnetor.Authentication;
 using Selnetor.OfflineData;
 using Evlanix.StoryBuilder.Data.StoryParts;
 

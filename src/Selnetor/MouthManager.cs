@@ -1,6 +1,6 @@
 namespace Selnetor
 {
-    using Tsouris.StoryBuilder.StoryParts;
+    using Evlanix.StoryBuilder.StoryParts;
     using UnityEngine;
     /// <summary>
     /// Shows one emotion at a time on MouthTransform. Each emotion blends default_state toward a
@@ -41,7 +41,7 @@ namespace Selnetor
         /// Used to set the Target of the Emotion.
         /// you programmatically update this value to change the emotion!
         /// </summary>
-        public CharacterEmotions TargetEmotion = CharacterEmotions.Happy;
+        public CharacterEmotions TargetEmotion = CharacterEmotions.happy1;
         /// <summary>
         /// Update function of unity
         /// </summary>
@@ -83,87 +83,86 @@ namespace Selnetor
         private EmotionResult GetEmotionOutput(CharacterEmotions emotion)
         {
             var result = new EmotionResult();
-            // Amount is the blend toward the target. For example, Happy_Mild at 0.5 gives (0.055,
+            // Amount is the blend toward the target. For example, happy2 at 0.5 gives (0.055,
             // 0.24, 0.08, 0.4): mouth height 0.055, with a scale of 0.24 x 0.08 x 0.4.
             switch (emotion)
             {
-                case CharacterEmotions.Happy:
+                case CharacterEmotions.happy1:
                     result.Transforms = happy;
                     result.Amount = 0.25f;
                     break;
-                case CharacterEmotions.Happy_Mild:
+                case CharacterEmotions.happy2:
                     result.Transforms = happy;
                     result.Amount = 0.5f;
                     break;
-                case CharacterEmotions.Happy_Progressor:
+                case CharacterEmotions.happy3:
                     result.Transforms = happy;
                     result.Amount = 0.75f;
                     break;
-                case CharacterEmotions.Happy_Extreme:
+                case CharacterEmotions.happy4:
                     result.Transforms = happy;
                     result.Amount = 1f;
                     break;
-                case CharacterEmotions.Mad:
+                case CharacterEmotions.mad1:
                     result.Transforms = mad;
                     result.Amount = 0.25f;
                     break;
-                case CharacterEmotions.Mad_Mild:
+                case CharacterEmotions.mad2:
                     result.Transforms = mad;
                     result.Amount = 0.5f;
                     break;
-                case CharacterEmotions.Mad_Progressor:
+                case CharacterEmotions.mad3:
                     result.Transforms = mad;
                     result.Amount = 0.75f;
                     break;
-                case CharacterEmotions.Mad_Extreme:
+                case CharacterEmotions.mad4:
                     result.Transforms = mad;
                     result.Amount = 1f;
 
                     break;
-                case CharacterEmotions.Scared:
+                case CharacterEmotions.scared1:
                     result.Transforms = scared;
                     result.Amount = 0.25f;
 
                     break;
-                case CharacterEmotions.Scared_Mild:
+                case CharacterEmotions.scared2:
                     result.Transforms = scared;
                     result.Amount = 0.5f;
                     break;
-                case CharacterEmotions.Scared_Progressor:
+                case CharacterEmotions.scared3:
                     result.Transforms = scared;
                     result.Amount = 0.75f;
                     break;
-                case CharacterEmotions.Scared_Extreme:
+                case CharacterEmotions.scared4:
                     result.Transforms = scared;
                     result.Amount = 1f;
                     break;
-                case CharacterEmotions.Sad:
+                case CharacterEmotions.sad1:
                     result.Transforms = sad;
                     result.Amount = 0.25f;
                     break;
-                case CharacterEmotions.Sad_Mild:
+                case CharacterEmotions.sad2:
                     result.Transforms = sad;
                     result.Amount = 0.55f;
                     break;
-                case CharacterEmotions.Sad_Progressor:
+                case CharacterEmotions.sad3:
                     result.Transforms = sad;
                     result.Amount = 0.75f;
                     break;
-                case CharacterEmotions.Sad_Extreme:
+                case CharacterEmotions.sad4:
                     result.Transforms = sad;
                     result.Amount = 1f;
                     break;
-                // Enamoured goes up in thirds, and its base name is the middle level rather than
-                // the lowest.
-                case CharacterEmotions.Enamoured_Mild:
+                // Enamoured goes up in thirds.
+                case CharacterEmotions.enamoured1:
                     result.Transforms = enamoured;
                     result.Amount = 0.33f;
                     break;
-                case CharacterEmotions.Enamoured:
+                case CharacterEmotions.enamoured2:
                     result.Transforms = enamoured;
                     result.Amount = 0.66f;
                     break;
-                case CharacterEmotions.Enamoured_Progressor:
+                case CharacterEmotions.enamoured3:
                     result.Transforms = enamoured;
                     result.Amount = 1f;
                     break;

@@ -10,5 +10,6 @@ namespace BelveRio.Core
         Freeze,
         Fire,
         Explode,
+        Unknown,
     }
 }

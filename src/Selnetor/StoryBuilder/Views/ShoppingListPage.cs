@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Selnetor.StoryBuilder.StoryEditors;
 using System.Linq;
-using XmlModels;
 using BelveRio.Core;
 
 namespace Selnetor.StoryBuilder.Views

@@ -1,0 +1,9 @@
+namespace Evlanix.StoryBuilder.StoryParts
+{
+    public enum ChoiceOptionType
+    {
+        ContinueStory,
+        EndStory,
+        StartNewStory
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evlanix.StoryBuilder.StoryParts
+{
+    public class MeetingLocation
+    {
+        public MapCoord Position { get; set; }
+    }
+}

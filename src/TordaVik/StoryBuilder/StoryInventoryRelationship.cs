@@ -1,0 +1,9 @@
+namespace TordaVik.StoryBuilder
+{
+    public enum StoryInventoryRelationship
+    {
+        RequiredToPlay,
+        RemovedFromUserOnPlay,
+        ReceivedOnPlay
+    }
+}
