@@ -54,7 +54,7 @@ namespace Example
             ui.GameSceneParent = world;
             context.StoryLoaderPrefab = AppWorld.StoryLoaderPrefab();
 
-            AppScreens.Build(manager, background, room, displays);
+            AppScreens.Create(manager, background, room, displays);
 
             Build.Add<SceneLoadedPostScript>("SceneLoaded");
             Build.Add<UiAppStartUp>("StartUp").InitialScreen = "Start";

@@ -98,8 +98,8 @@ namespace Example
             var registries = Build.Obj("Registries");
 
             var build = Build.Prefab<CustomActionBuildStuff>("BuildStuff");
-            build.TargetPrefab = Trigger<BuildStuffTarget>("Supplies", 1.5f);
-            build.BuildSitePrefab = Trigger<BuildSiteTarget>("BuildSite", 4);
+            build.TargetPrefab = Trigger<BuildStuffTarget>("Supplies", 1.5f).transform;
+            build.BuildSitePrefab = Trigger<BuildSiteTarget>("BuildSite", 4).transform;
             build.StatesContainer = Build.Obj("Stages", build.transform).transform;
             for (int i = 1; i <= 3; i++)
                 Build.Add<BuildSiteState>("Stage" + i, build.StatesContainer);

@@ -69,7 +69,7 @@ public class UnityXmlService<T>
         if (!RouteManager.TryAnswer(url, formBody, formParams, token, out answer))
         {
             string body = formBody ?? (formParams.Count > 0 ? string.Join("&", formParams.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value)).ToArray()) : null);
-            www = body == null && string.IsNullOrEmpty(token) ? new WWW(url) : new WWW(url, body == null ? null : Encoding.UTF8.GetBytes(body), new Dictionary<string, string> { { "Token", token ?? string.Empty } });
+            www = new WWW(url, body == null ? null : Encoding.UTF8.GetBytes(body), string.IsNullOrEmpty(token) ? null : new Dictionary<string, string> { { "Token", token } });
         }
         formBody = null;
         formParams.Clear();

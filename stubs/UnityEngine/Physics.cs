@@ -178,7 +178,8 @@ namespace UnityEngine
                 }
             }
             distance = near;
-            return true;
+            // A ray that starts inside a box does not hit it.
+            return near > 0;
         }
 
         internal static void Reset()

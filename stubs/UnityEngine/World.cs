@@ -173,7 +173,9 @@ namespace UnityEngine
                 bool isEngine = type.Assembly == engine;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)
+                    // Lists of a derived generic type are not serialized: the clone keeps its own.
+                    bool ownList = f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.GetGenericTypeDefinition() != typeof(List<>);
+                    if (ownList || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)
                         || (!isEngine && (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)
                             || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))))
                     {
