@@ -51,9 +51,7 @@ namespace Example
             Form(Page<LogInForm>("Login", "log in"), "login", "username", "password");
             Form(Page<RegisterUserPage>("Register", "register"), "save", "username", "password");
 
-            var account = Page<Account>("sbAccount", "account", false);
-            // Left enabled in the scene: Account builds its view in Start, before it is first shown.
-            account.gameObject.SetActive(true);
+            var account = LeftEnabled(Page<Account>("sbAccount", "account", false));
             Build.View("username", account.transform);
             Build.Button("follows", account.transform, "followed authors");
             Build.Button("password", account.transform, "change password");
@@ -70,7 +68,7 @@ namespace Example
         {
             var mine = Page<AllStories>("sbStories", "my stories", false);
             mine.scrollList = Build.Scroll("StoryList", mine.transform);
-            mine.EmptyDataLine = (RectTransform)Build.Label("Empty", mine.transform, "no stories yet").transform;
+            mine.EmptyDataLine = Empty(mine.transform, "no stories yet");
             Build.Button("add", mine.transform, "new story");
 
             var stories = Page<PlayerStoriesPage>("Stories", "stories", false);
@@ -124,7 +122,7 @@ namespace Example
             var talkEdit = Form(Page<TalkEditPage>("TalkEdit", "line"), "save", "talk");
             Build.Button("character", talkEdit.transform, "select character");
             Build.Button("emotion", talkEdit.transform, "emotion");
-            Form(Page<NarrationEditPage>("NarrationEdit", "line"), "save", "talk");
+            Form(LeftEnabled(Page<NarrationEditPage>("NarrationEdit", "line")), "save", "talk");
 
             var meet = Page<MeetPage>("pMeet", "meeting");
             meet.Map = Map(meet.transform, MapNavigator.MapSelectionType.Single);
@@ -236,7 +234,7 @@ namespace Example
             picker.Picker = Build.Add<HSVPicker>("Picker", picker.transform);
             Build.Button("Go", picker.transform, "ok");
 
-            var chooser = Modal<CharacterChooserPage>("CharacterChooser");
+            var chooser = LeftEnabled(Modal<CharacterChooserPage>("CharacterChooser"));
             chooser.CharacterLight = Build.Prefab<Light>("CharacterLight").transform;
             chooser.gridManager = Build.Ui("Grid", chooser.transform).gameObject.AddComponent<CharacterGridManager>();
             var cell = Build.Prefab<RectTransform>("GridCell").gameObject.AddComponent<CharacterGridItem>();
@@ -290,6 +288,17 @@ namespace Example
                 DisplayTitle = title,
                 SupportsBackButton = back
             });
+            return page;
+        }
+
+        /// <summary>
+        /// A screen left enabled in the scene, so its Start runs in the first frame, before the
+        /// screen is first shown: Account builds its view there, NarrationEditPage resets its line and
+        /// CharacterChooserPage its start-up options.
+        /// </summary>
+        static T LeftEnabled<T>(T page) where T : Component
+        {
+            page.gameObject.SetActive(true);
             return page;
         }
 

@@ -234,7 +234,7 @@ namespace Example
         static ReferneceActivator Indicator(string name, Transform parent)
         {
             var indicator = Build.Ui(name, parent).gameObject.AddComponent<ReferneceActivator>();
-            Build.Label("Text", indicator.transform, name == "WebLoading" ? "loading..." : "saving...");
+            Build.Label(name + "Text", indicator.transform, name == "WebLoading" ? "loading..." : "saving...");
             indicator.gameObject.SetActive(false);
             return indicator;
         }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -55,7 +57,7 @@ namespace Example
                     EngineHost.RunFrames(int.Parse(args[0]));
                     return "";
                 case "wait":
-                    EngineHost.Wait(Number(args[0]));
+                    Wait(Number(args[0]));
                     return "";
                 case "move":
                     return Move(args);
@@ -79,6 +81,23 @@ namespace Example
                     return "";
                 default:
                     return "unknown command: " + command;
+            }
+        }
+
+        /// <summary>
+        /// Frames of 1/30 s, paced to the clock: real time passes too, so downloads the scripts
+        /// started can arrive. "frames" runs frames without waiting.
+        /// </summary>
+        private static void Wait(float seconds)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            int frames = (int)Math.Ceiling(seconds * 30 - 0.01f);
+            for (int i = 1; i <= frames; i++)
+            {
+                EngineHost.Step();
+                int ahead = (int)(i * 1000 / 30f - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                    Thread.Sleep(ahead);
             }
         }
 
@@ -173,7 +192,7 @@ namespace Example
 
         /// <summary>
         /// Projects the world point through the camera the map raycasts with, puts the pointer
-        /// there and taps the map.
+        /// there and presses the map.
         /// </summary>
         private string MapClick(float x, float z)
         {
@@ -185,8 +204,10 @@ namespace Example
             if (map3D == null)
                 return "the map is not shown";
             Vector3 screen = map3D.MapCamera.WorldToScreenPoint(new Vector3(x, 0, z));
-            EngineHost.SetPointer(new Vector2(screen.x, screen.y));
-            EngineHost.Tap(map.gameObject);
+            var pointer = new Vector2(screen.x, screen.y);
+            EngineHost.SetPointer(pointer);
+            // EngineHost.Tap would press at the map's own position, so the press is sent here.
+            map.OnPointerDown(new PointerEventData { position = pointer, pressPosition = pointer });
             EngineHost.Step();
             return "";
         }
@@ -227,9 +248,9 @@ namespace Example
                 if (done.Contains(o))
                     continue;
                 InputField input = o.GetComponent<InputField>();
-                Button button = o.GetComponent<Button>();
+                bool button = IsTappable(o);
                 Text text = o.GetComponent<Text>();
-                if (input != null || button != null)
+                if (input != null || button)
                 {
                     // Texts inside a control belong to it and are not listed again.
                     foreach (Text inner in o.GetComponentsInChildren<Text>(true))
@@ -237,7 +258,7 @@ namespace Example
                 }
                 if (input != null)
                     output.AppendLine(string.Format("input {0}: \"{1}\"", o.name, input.text));
-                else if (button != null)
+                else if (button)
                     output.AppendLine(string.Format("button {0}: \"{1}\"", o.name, Label(o)));
                 else if (text != null && !string.IsNullOrEmpty(text.text))
                     output.AppendLine(string.Format("text {0}: \"{1}\"", o.name, text.text));
@@ -300,6 +321,9 @@ namespace Example
 
         private static string Format(object value)
         {
+            var material = value as Material;
+            if (material != null)
+                return material.name + " " + material.color;
             var unityObject = value as UnityEngine.Object;
             if (value is UnityEngine.Object)
                 return unityObject == null ? "null" : unityObject.name;
@@ -312,7 +336,13 @@ namespace Example
             }
             if (value is IEnumerable && !(value is string))
                 return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Take(10).Select(Format)) + "]";
-            return Convert.ToString(value, CultureInfo.InvariantCulture);
+            string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+            if (text != value.GetType().ToString() || value is Delegate)
+                return text;
+            // A plain data object: its public fields and properties, one level deep.
+            return "{" + string.Join(", ", value.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance)
+                .Where(m => m is FieldInfo || (m is PropertyInfo && ((PropertyInfo)m).GetIndexParameters().Length == 0))
+                .Select(m => m.Name + "=" + Convert.ToString(m is FieldInfo ? ((FieldInfo)m).GetValue(value) : ((PropertyInfo)m).GetValue(value), CultureInfo.InvariantCulture))) + "}";
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the shopping-list web service: runs ShoppingListService until standard input ends or Ctrl+C.
+// Stand-in for the shopping-list web service: runs ShoppingListService until Ctrl+C.
 using System;
 using System.IO;
 using System.Threading;

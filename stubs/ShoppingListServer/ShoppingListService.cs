@@ -36,16 +36,14 @@ namespace ShoppingListServer
         {
             while (own.IsListening)
             {
-                HttpListenerContext context;
                 try
                 {
-                    context = own.GetContext();
+                    Answer(own.GetContext(), folder);
                 }
                 catch (Exception)
                 {
-                    return;
+                    // Stop closes the listener; a client that hangs up only loses its answer.
                 }
-                Answer(context, folder);
             }
         }
 

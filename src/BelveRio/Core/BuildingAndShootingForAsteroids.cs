@@ -192,12 +192,12 @@ public class CustomActionBuildStuff : MonoBehaviour
         StoryContext.Current.Displays.CounterDisplay.Increment();
         if (TotalTargets < 1)
         {
-            StoryAction.OnStoryPartComplete(StoryAction);
             if (this.IsTimed)
             {
                 StoryContext.Current.Displays.TimerDisplay.Clear();
             }
             StoryContext.Current.Displays.CounterDisplay.Clear();
+            StoryAction.OnStoryPartComplete(StoryAction);
         }
     }
 
@@ -312,12 +312,12 @@ public class CustomActionGetStuff : MonoBehaviour
         StoryContext.Current.Displays.CounterDisplay.Increment();
         if (TotalTargets < 1)
         {
-            StoryAction.OnStoryPartComplete(StoryAction);
             if (this.IsTimed)
             {
                 StoryContext.Current.Displays.TimerDisplay.Clear();
             }
             StoryContext.Current.Displays.CounterDisplay.Clear();
+            StoryAction.OnStoryPartComplete(StoryAction);
         }
     }
 
