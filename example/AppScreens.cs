@@ -77,6 +77,9 @@ namespace Example
             story.Authors = Build.Label("Author", story.transform);
             story.Lock = Build.Ui("Lock", story.transform).gameObject.AddComponent<Image>();
             stories.ItemTemplate = story;
+            var authorStories = Page<PlayerStoriesPage>("AuthorStories", "author's stories");
+            authorStories.IsAuthorStoryList = true;
+            authorStories.ItemTemplate = story;
 
             var wizard = Form(Page<StoryWizardStartPage>("wizard1", "new story"), "next", "title", "description");
             Build.Button("isPublic", wizard.transform, "public");

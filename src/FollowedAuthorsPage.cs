@@ -54,6 +54,12 @@ public class FollowedAuthorsPage : MonoBehaviour
         {
             View.UI.SwitchToScreen("FollowAuthor");
         });
+        // A tapped author hands its id to the author's story list, which reads "authorid".
+        scrollList.BindableList.OnItemClicked = (x) =>
+        {
+            View.UI.SetViewData("authorid", x.Value);
+            View.UI.SwitchToScreen("AuthorStories");
+        };
     }
 
     public void LoadData()
