@@ -170,7 +170,8 @@ namespace Example
                 .Select(o => o.GetComponentInChildren<InputField>()).LastOrDefault(i => i != null);
             if (input == null)
                 return "no visible input: " + name;
-            input.text = text;
+            // "\n" types a line break, so pasted lines fit on one command line.
+            input.text = text.Replace("\\n", "\n");
             return "";
         }
 

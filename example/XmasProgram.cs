@@ -225,6 +225,7 @@ namespace Example
         {
             var segway = Npc(Build.Obj("Segway"), new Vector3(-6, 1, 10), 50).gameObject.AddComponent<SegwayDeathHandler>();
             segway.Prefab = Prefab("SegwayWreck");
+            segway.gameObject.AddComponent<doNothingResolver>();
 
             var snowmobile = Npc(Build.Obj("Snowmobile"), new Vector3(6, 1, 10), 50).gameObject.AddComponent<SnowmobileDeathHandler>();
             var rider = Prefab("ElfRider").gameObject.AddComponent<FlipOnSpawn>();
@@ -242,8 +243,11 @@ namespace Example
             flyer.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(0, -3, 0);
             flyer.ExplosionPrefab = Explosion("FlyerExplosion");
 
+            // Elves run at the hero and strike with a box in front of them once in reach.
             var elf = Npc(EngineHost.CreatePrefab("Elf"), Vector3.zero, 50);
-            elf.gameObject.AddComponent<doNothingResolver>();
+            elf.gameObject.AddComponent<CharacterController>();
+            elf.CloseCombatAttackObject = Box("Claws", elf.transform, Vector3.zero, Vector3.one * 2.5f, true).transform;
+            elf.gameObject.AddComponent<HeroAttacker>();
             var elfSpawn = Build.At<SpawnManager>("ElfSpawn", null, new Vector3(10, 1, 25));
             elfSpawn.NpcPrefab = elf.transform;
             elfSpawn.TotalSpawns = 3;
@@ -297,6 +301,7 @@ namespace Example
         {
             var power = Box("PowerUp", null, new Vector3(-3, 1, 5), Vector3.one, true).gameObject.AddComponent<PowerUpTrigger>();
             power.Model = Build.Obj("PowerUpModel", power.transform).transform;
+            power.gameObject.AddComponent<PowerUp>();
         }
 
         /// <summary>
@@ -388,6 +393,45 @@ namespace Example
             var styles = Build.Add<StyleSheet>("Styles");
             styles.Declarations.Add(new StyleSheet.StyleSheetDeclaration { Name = "PrimaryText", ValueColor = new Color(0.8f, 0.1f, 0.1f, 1), ValuePressedColor = Color.white });
             Build.Label("Styled", hud, "styled text").gameObject.AddComponent<StyleSheetConsumer>().StyleName = StyleNames.PrimaryText;
+        }
+
+        /// <summary>
+        /// Chases the hero (ChaseAction) and, once within Reach, attacks with close combat again and
+        /// again.
+        /// </summary>
+        public class HeroAttacker : NpcDecisionResolver
+        {
+            public float Reach = 1.5f;
+            public float AttackTime = 1;
+
+            private NpcCore npc;
+            private ChaseAction chase;
+            private CloseCombatAction attack;
+
+            private bool InReach
+            {
+                get { return Vector3.Distance(transform.position, PlayerUtility.Current.position) <= Reach; }
+            }
+
+            public override void InjectActions(NpcCore npc)
+            {
+                this.npc = npc;
+                chase = new ChaseAction(npc.MoveSpeed, GetComponent<CharacterController>(), PlayerUtility.Current.gameObject);
+                attack = new CloseCombatAction(npc, AttackTime);
+            }
+
+            public override ActionBase ResolveNextAction()
+            {
+                return InReach ? attack : null;
+            }
+
+            void Update()
+            {
+                if (chase != null && !npc.IsDead && !npc.IsSuspended && !InReach)
+                {
+                    chase.Update();
+                }
+            }
         }
 
         /// <summary>A story character by the path, turning its head toward the camera.</summary>

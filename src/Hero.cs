@@ -13,23 +13,20 @@ public class Hero : MonoBehaviour
     public PlayerDestinationHelper HelperArrow;
     public NpcHurtType Gun = NpcHurtType.GunShot;
     public float ShotDamage = 25;
+    public float CloseCombatDamage = 10;
 
     private float health;
 
     public event EventHandler Died;
 
     /// <summary>
-    /// Died is raised when health drops to zero. While Invincible, health does not drop.
+    /// Died is raised when health drops to zero.
     /// </summary>
     public float Health
     {
         get { return health; }
         set
         {
-            if (Invincible && value < health)
-            {
-                return;
-            }
             bool wasAlive = health > 0;
             health = value;
             if (wasAlive && health <= 0 && Died != null)
@@ -42,6 +39,18 @@ public class Hero : MonoBehaviour
     void Start()
     {
         Health = MaxHealth;
+    }
+
+    /// <summary>
+    /// An NPC's close-combat attack object coming into touch hurts the hero, unless Invincible.
+    /// </summary>
+    void OnTriggerEnter(Collider col)
+    {
+        NpcCore npc = col.GetComponentInParent<NpcCore>();
+        if (!Invincible && npc != null && npc.CloseCombatAttackObject == col.transform)
+        {
+            Health = Math.Max(0, Health - CloseCombatDamage);
+        }
     }
 
     public void SetGun(NpcHurtType gun)

@@ -105,7 +105,7 @@ public class XmasSettingsLoader : MonoBehaviour
     private string GetSettingsFilePath()
     {
         // The file is settings.dat under Application.persistentDataPath.
-        return string.Format("{0}\\{1}", Application.persistentDataPath, "settings.dat");
+        return Path.Combine(Application.persistentDataPath, "settings.dat");
     }
 
 	void Update () 

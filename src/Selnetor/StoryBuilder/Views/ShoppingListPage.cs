@@ -64,7 +64,7 @@ namespace Selnetor.StoryBuilder.Views
         }
 
         private static string GetListFolderPath(){
-            return string.Format("{0}\\lists", Application.persistentDataPath, ListUserId);
+            return System.IO.Path.Combine(Application.persistentDataPath, "lists");
         }
 
         private static void PersistListData() {
@@ -77,7 +77,7 @@ namespace Selnetor.StoryBuilder.Views
             }
 
             // One file per ListUserId inside the lists folder.
-            string filepath = string.Format("{0}\\{1}", path, ListUserId);
+            string filepath = System.IO.Path.Combine(path, ListUserId);
             System.IO.File.WriteAllText(filepath, data);
         }
 
@@ -93,7 +93,7 @@ namespace Selnetor.StoryBuilder.Views
                     System.IO.Directory.CreateDirectory(path);
                 }
 
-                string filepath = string.Format("{0}\\{1}", path, ListUserId);
+                string filepath = System.IO.Path.Combine(path, ListUserId);
 
                 if(System.IO.File.Exists(filepath))
                 {
