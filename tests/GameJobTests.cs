@@ -433,8 +433,11 @@ namespace Tests
         {
             string log = Harness.Start("actions").Run("frames 200", "show");
             var lines = log.Split('\n').Where(l => l.StartsWith("log: ")).Select(l => l.Substring(5)).ToList();
-            Func<string, float> at = what => float.Parse(lines.Single(l => l.Contains(": " + what + ";")).Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
-            Func<string, float> from = what => float.Parse(lines.Single(l => l.Contains(": " + what + ";")).Split(';')[1].Trim().Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+            // A line reads "<seconds> s: <what>; <distance> from target".
+            Func<string, int, float> number = (what, word) => float.Parse(lines.Single(l => l.Contains(": " + what + ";"))
+                .Split(' ', ';').Where(w => w.Length > 0).ElementAt(word), System.Globalization.CultureInfo.InvariantCulture);
+            Func<string, float> at = what => number(what, 0);
+            Func<string, float> from = what => number(what, what.Split(' ').Length + 2);
             string[] order =
             {
                 "ChaseAction starts", "ChaseAction times out", "AnimationDelayAction starts", "animation Wave",
