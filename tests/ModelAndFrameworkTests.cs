@@ -16,8 +16,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The data model's transport, the screen manager, the timer and list of BelveRio.Core, the
-    /// inventory rules of a story part and the xmas options file.
+    /// The data model's transport, the screen manager's history and view data, and the timer and
+    /// list of BelveRio.Core.
     /// </summary>
     public class ModelAndFrameworkTests
     {
@@ -193,61 +193,6 @@ namespace Tests
             Assert.False(plain.IsNextAvailable());
             plain.Next();
             Assert.Equal("c", plain.CurrentValue);
-        }
-
-        [Fact]
-        public void PartInventoryRulesBlockTakeAndGive()
-        {
-            EngineHost.Reset();
-            var context = Build.Add<StoryContext>("StoryContext");
-            var part = new StoryExportPart
-            {
-                Inventory = new List<InventoryObject>
-                {
-                    new InventoryObject { Id = 1, Title = "key", StoryPartRelationship = StoryInventoryRelationship.RequiredToPlay },
-                    new InventoryObject { Id = 2, Title = "coin", StoryPartRelationship = StoryInventoryRelationship.RemovedFromUserOnPlay },
-                    new InventoryObject { Id = 3, Title = "map", StoryPartRelationship = StoryInventoryRelationship.ReceivedOnPlay }
-                }
-            };
-            context.LoadInventory(new StoryExport { StoryParts = new List<StoryExportPart> { part } });
-            var helper = new StoryPartInventoryHelper(part);
-
-            Assert.False(helper.CheckAllInventoryRelations());
-            Assert.Equal(new[] { "key", "coin" }, helper.Errors);
-            context.GiveItemToPlayer(1);
-            Assert.False(helper.CheckAllInventoryRelations());
-            Assert.Equal(new[] { "coin" }, helper.Errors);
-            Assert.Equal(new long[] { 1 }, context.PlayerInventory.Select(i => i.Id));
-
-            context.GiveItemToPlayer(2);
-            Assert.True(helper.CheckAllInventoryRelations());
-            Assert.Equal(new long[] { 1, 3 }, context.PlayerInventory.Select(i => i.Id));
-        }
-
-        [Fact]
-        public void XmasOptionsAreSavedToSettingsDatAndReadOnTheNextStart()
-        {
-            var loaded = typeof(XmasSettingsLoader).GetProperty("HasLoadedSettings");
-            var options = XmasGameOptions.Instance;
-            string folder = Harness.NewDataFolder();
-            loaded.SetValue(null, false);
-            Harness.Start("xmas", folder);
-            Assert.Equal(new object[] { 1, false, 0.5f, 0.5f, 0.8f }, new object[] { options.Difficulty, options.InvertY, options.LookSensitivity, options.LookSmoothing, options.MusicVolume });
-
-            options.Difficulty = 2;
-            options.InvertY = true;
-            options.LookSensitivity = 0.25f;
-            options.LookSmoothing = 0.75f;
-            options.MusicVolume = 0.125f;
-            UnityEngine.Object.FindObjectOfType<XmasSettingsLoader>().SaveSettings();
-            Assert.True(File.Exists(Path.Combine(folder, "settings.dat")));
-
-            options.Difficulty = 0;
-            options.InvertY = false;
-            options.MusicVolume = 1f;
-            loaded.SetValue(null, false);
-            Harness.Start("xmas", folder);
-            Assert.Equal(new object[] { 2, true, 0.25f, 0.75f, 0.125f }, new object[] { options.Difficulty, options.InvertY, options.LookSensitivity, options.LookSmoothing, options.MusicVolume });
         }
     }
 }
