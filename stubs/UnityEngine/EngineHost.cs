@@ -63,7 +63,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static int CurrentSceneIndex { get { return currentIndex; } }
         public static string CurrentSceneName { get { return scenes.ContainsKey(currentIndex) ? scenes[currentIndex].Key : null; } }
 
         internal static void RequestLoad(int index, string name)
