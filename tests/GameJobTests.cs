@@ -110,7 +110,7 @@ namespace Tests
 
             // Easy from the pause menu: the shares of health stay, the maxima change.
             Hero.Health = 30;
-            runner.Run("key Escape", "frames 1", "tap Settings", "tap Easy", "tap Back");
+            runner.Run("tap Pause", "frames 1", "tap Settings", "tap Easy", "tap Back");
             Assert.Equal(180, Hero.MaxHealth, 3);
             Assert.Equal(90, Hero.Health, 1);
             Assert.Equal(20, health.RegenHealthRate, 3);
@@ -123,13 +123,13 @@ namespace Tests
         {
             CommandRunner runner = Level();
             Assert.Equal(1, Time.timeScale);
-            Assert.Contains("text PauseTitle: \"paused\"", runner.Run("key Escape", "frames 1", "show"));
+            Assert.Contains("text PauseTitle: \"paused\"", runner.Run("tap Pause", "frames 1", "show"));
             Assert.Equal(0, Time.timeScale);
             Assert.True(LevelContext.Current.IsPaused);
             Assert.DoesNotContain("paused", runner.Run("tap Resume", "show"));
             Assert.Equal(1, Time.timeScale);
 
-            runner.Run("key Escape", "frames 1");
+            runner.Run("tap Pause", "frames 1");
             string options = runner.Run("tap Settings", "show");
             Assert.Contains("button Hard", options);
             Assert.DoesNotContain("paused", options);
@@ -200,9 +200,11 @@ namespace Tests
             Assert.True(Get<Image>("Splatter").color.a > 0.05f);
             Assert.Equal(0, Get<Image>("HeavySplatter").color.a, 3);
 
-            // A burnt elf plays its death before it goes; the hero then regenerates.
+            // A burnt elf plays its death before it goes, its attack over; the hero then regenerates.
+            Assert.True(elf.CloseCombatAttackObject.gameObject.activeSelf);
             runner.Run("tap Screen", "tap Screen");
             Assert.True(elf.IsDead);
+            Assert.False(elf.CloseCombatAttackObject.gameObject.activeSelf);
             Assert.Equal("Die", elf.AnimationManager.CurrentAnimation);
             Assert.Equal(NpcHurtType.Fire, elf.LastHurtInfo.HurtType);
             runner.Run("frames 62");
@@ -336,12 +338,12 @@ namespace Tests
 
             // The map marker pulses on while the game is paused.
             Transform sphere = Obj("InnerSphere").transform;
-            runner.Run("key Escape");
+            runner.Run("tap Pause");
             float pulse = sphere.localScale.x;
             runner.Run("frames 10");
             Assert.Equal(0, Time.timeScale);
             Assert.Equal(pulse + 1, sphere.localScale.x, 2);
-            runner.Run("key Escape");
+            runner.Run("tap Pause");
 
             // The walnut leaves the mountain top straight up; the missile sinks as it closes in.
             Assert.Null(Obj("Walnut(Clone)"));
@@ -523,7 +525,7 @@ namespace Tests
             elf.HurtNPC(100);
             runner.Run("frames 30");
             Assert.Equal(0, Hero.Health);
-            runner.Run("key Escape", "frames 1", "tap Settings", "tap Easy", "tap Back", "tap Resume");
+            runner.Run("tap Pause", "frames 1", "tap Settings", "tap Easy", "tap Back", "tap Resume");
             Assert.Equal(180, Hero.MaxHealth, 3);
             Assert.Equal(0, Hero.Health);
 

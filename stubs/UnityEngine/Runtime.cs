@@ -106,7 +106,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isEditor { get { return false; } }
+        /// <summary>True: the host runs the scripts from source, as the editor's play mode does.</summary>
+        public static bool isEditor { get { return true; } }
 
         /// <summary>The folder named by GAME_DATA_PATH, by default "gamedata" in the current directory; made if missing.</summary>
         public static string persistentDataPath

@@ -57,11 +57,6 @@ namespace BelveRio.Core
         void Update()
         {
             minuteTimer.Update();
-            // Escape is the desktop pause key; MobilePauseButton only shows in the editor.
-            if (Input.GetKeyDown(KeyCode.Escape))
-            {
-                TogglePaused();
-            }
         }
 
         /// <summary>

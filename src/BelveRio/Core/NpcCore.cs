@@ -119,6 +119,10 @@ namespace BelveRio.Core
         private void Die()
         {
             IsDead = true;
+            if (currentAction != null && currentAction.IsActionHappening)
+            {
+                currentAction.EndAction();
+            }
             bool handled = false;
             bool expire = true;
             foreach (NpcDeathHandler handler in GetComponentsInChildren<NpcDeathHandler>(true))
