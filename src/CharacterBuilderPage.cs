@@ -248,6 +248,10 @@ public class CharacterBuilderPage : MonoBehaviour
         if (Character != null)
         {
             CharacterBuilderRoom.SetCurrentCharacter(Character);
+            foreach (var bar in GetComponentsInChildren<BarCharacterCustom>(true))
+            {
+                bar.SetCurrentCharacter(Character);
+            }
 
             NameText.text = Character.Name;
             SetAllSelectors(Character);

@@ -130,8 +130,16 @@ namespace Tests
             Assert.Equal("ann", StoryContext.Current.CurrentUsername);
 
             // The sign-in is kept across runs: the next start reads the token back.
-            App(folder);
+            r = App(folder);
             Assert.Equal(token, StoryContext.Current.CurrentSecurityToken);
+
+            // A name already taken, or none, registers nobody and signs nobody in.
+            Register(r, "ann", "other");
+            Assert.False(StoryContext.Current.UserLoggedIn);
+            r.Run("scene 1", "frames 5");
+            Assert.Contains("screens: sbStories", Register(r, "", "pw"));
+            Assert.Equal(new[] { "ann" }, StoryDataManager.LoadedData.Users.Select(u => u.Username));
+            Assert.False(StoryContext.Current.UserLoggedIn);
         }
 
         [Fact]
@@ -311,6 +319,9 @@ namespace Tests
             string reopened = r.Run("tap Back", "frames 3", "tap Hi again", "frames 3", "show");
             Assert.Contains("screens: pTalk", reopened);
             Assert.Single(Rows(reopened, "Line"));
+            // The line's picker handed the pick to the editor; "my characters" still opens the builder.
+            Menu(r, "mycharacters");
+            Assert.Contains("button rename: \"Guide\"", r.Run("tap Guide", "frames 3", "show"));
         }
 
         [Fact]

@@ -268,6 +268,8 @@ namespace Tests
             runner.Run("swipe Surface 0 2000");
             Assert.Equal(1.8f, room.CharacterPosition.y, 3);
 
+            // The per-part bars step and colour their own part.
+            runner.Run("tap MouthBarNext", "tap ArmLeftBarColor", "frames 2", "color 0000ff", "tap Go", "frames 2");
             shown = runner.Run("tap rename", "frames 2", "type name Bob", "tap done", "frames 2", "tap save", "frames 3", "show");
             Assert.Contains("screens: sbCharacters", shown);
             Assert.Contains("button Row(Clone): \"Bob\"", shown);
@@ -275,6 +277,8 @@ namespace Tests
             Assert.Equal("Bob", saved.Name);
             Assert.Equal("FF0000", saved.GetPart("Body").Color);
             Assert.Equal("00FF00", saved.GetPart("Eyes").Color);
+            Assert.Equal("mouth02", saved.GetPart("Mouth").ID);
+            Assert.Equal("0000FF", saved.GetPart("ArmLeft").Color);
 
             // Rebuilt by the organizer from the saved parts and colours.
             var built = Object.FindObjectOfType<DynamicCharacterPartOrganizer>().GetCharacterOriginal(saved.Id);

@@ -48,7 +48,7 @@ namespace Selnetor.OfflineData
         [Route("/api/user/register")]
         public static UserExport Register(UserExport form)
         {
-            if (AuthorId(form.Username) > 0)
+            if (string.IsNullOrEmpty(form.Username) || AuthorId(form.Username) > 0)
             {
                 return new UserExport();
             }

@@ -24,10 +24,6 @@ namespace Selnetor.StoryBuilder.Views
             hasInitialized = true;
 
 
-            // OnOK is static, so the callback belongs to whichever AllCharacters instance
-            // initialized last.
-            CharacterMultiselect.OnOK = OnItemClicked;
-
             View = new SelnetorUI(this);
 
             // A new character is named "Unnamed" and gets the organizer's default parts. A
@@ -65,6 +61,8 @@ namespace Selnetor.StoryBuilder.Views
         {
             // Init is called here as well because activation can happen before Start.
             Init();
+            // OnOK is static and the editor pages set their own, so it is taken back on each open.
+            CharacterMultiselect.OnOK = OnItemClicked;
             CharacterList.UiActivated();
         }
     }
