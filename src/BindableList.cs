@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Makes one row from ItemTemplate per bound item, under Content or else under this object.
+/// Makes one row from ItemTemplate per bound item, under this object.
 /// </summary>
 public class BindableList : MonoBehaviour
 {
     public BindableListItem ItemTemplate;
-    public Transform Content;
 
     /// <summary>
     /// When set, a click toggles the row's selection before OnItemClicked runs.
@@ -32,11 +31,10 @@ public class BindableList : MonoBehaviour
         }
         items.Clear();
 
-        var parent = Content != null ? Content : transform;
         foreach (var entry in data)
         {
             var item = Instantiate(ItemTemplate);
-            item.transform.SetParent(parent, false);
+            item.transform.SetParent(transform, false);
             item.gameObject.SetActive(true);
             item.SetData(getText(entry), getValue(entry));
             item.OnClicked = ItemClicked;

@@ -2,14 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of pages that show one TUi row per data item, cloned from ItemTemplate under Content or else
-/// under this object. Subclasses fill each row in ApplyBinding.
+/// Base of pages that show one TUi row per data item, cloned from ItemTemplate under this object.
+/// Subclasses fill each row in ApplyBinding.
 /// </summary>
 public abstract class BindableListBase<TUi, TData> : MonoBehaviour
     where TUi : MonoBehaviour
 {
     public TUi ItemTemplate;
-    public Transform Content;
 
     private readonly List<TUi> rows = new List<TUi>();
 
@@ -23,11 +22,10 @@ public abstract class BindableListBase<TUi, TData> : MonoBehaviour
         }
         rows.Clear();
 
-        var parent = Content != null ? Content : transform;
         foreach (var data in items)
         {
             var row = Instantiate(ItemTemplate);
-            row.transform.SetParent(parent, false);
+            row.transform.SetParent(transform, false);
             row.gameObject.SetActive(true);
             ApplyBinding(row, data);
             rows.Add(row);

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        internal float fieldOfView = 60f;
 
         /// <summary>The first enabled, active camera tagged MainCamera.</summary>
         public static Camera main
@@ -137,12 +137,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal byte[] data;
 
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
         // Width and height read from a PNG or JPEG header; 1 x 1 otherwise. The bytes are kept.
         internal static Texture2D FromBytes(byte[] bytes)
         {
@@ -166,7 +160,7 @@ namespace UnityEngine
                     i += 2 + ((bytes[i + 2] << 8) | bytes[i + 3]);
                 }
             }
-            return new Texture2D(w, h) { data = bytes };
+            return new Texture2D { width = w, height = h, data = bytes };
         }
     }
 

@@ -74,10 +74,6 @@ namespace UnityEngine
         [NonSerialized] internal bool active = true;
         private string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -216,7 +212,7 @@ namespace UnityEngine
             if (owner == null)
             {
                 // As in Unity, a component made with new belongs to no object.
-                Debug.LogWarning("You are trying to create a " + GetType().Name + " using the 'new' keyword; use AddComponent.");
+                Debug.Write("Warning: You are trying to create a " + GetType().Name + " using the 'new' keyword; use AddComponent.");
                 return;
             }
             owner.components.Add(this);
@@ -292,11 +288,6 @@ namespace UnityEngine
     {
         RequireReceiver,
         DontRequireReceiver
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 
     [AttributeUsage(AttributeTargets.Field)]

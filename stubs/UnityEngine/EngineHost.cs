@@ -111,7 +111,6 @@ namespace UnityEngine
             }
             Physics.Step(Time.deltaTime);
             World.FlushDestroyed();
-            Input.EndFrame();
             if (loadPending)
             {
                 loadPending = false;
@@ -122,7 +121,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Debug.LogError("Scene " + (pendingName ?? pendingIndex.ToString()) + " couldn't be loaded: it is not in the host's scene list.");
+                    Debug.Write("Error: Scene " + (pendingName ?? pendingIndex.ToString()) + " couldn't be loaded: it is not in the host's scene list.");
                 }
             }
         }
@@ -140,20 +139,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames of 1/30 s of unscaled time until seconds have passed.</summary>
-        public static void Wait(float seconds)
-        {
-            for (float passed = 0; passed < seconds - 1e-4f; passed += 1f / 30f)
-            {
-                Step();
-            }
-        }
-
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get { return quit; } }
 
-        /// <summary>Taps a control: a Button's onClick when it is interactable, otherwise pointer down,
-        /// up and click on the object's IPointer*Handler components. Runs no frame.</summary>
+        /// <summary>Taps a control: a Button's onClick when it is enabled, otherwise pointer down
+        /// and up on the object's IPointer*Handler components. Runs no frame.</summary>
         public static void Tap(GameObject target)
         {
             if (target == null || !target.activeInHierarchy)
@@ -165,8 +155,8 @@ namespace UnityEngine
             Button button = target.GetComponent<Button>();
             if (button != null)
             {
-                // A button takes the tap even when it is not interactable.
-                if (button.interactable && button.enabled)
+                // A button takes the tap even when it is disabled.
+                if (button.enabled)
                 {
                     Messages.Guard(button.onClick.Invoke);
                 }
@@ -176,7 +166,6 @@ namespace UnityEngine
             var data = new PointerEventData { position = pos, pressPosition = pos };
             Send<IPointerDownHandler>(handler, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(handler, h => h.OnPointerUp(data));
-            Send<IPointerClickHandler>(handler, h => h.OnPointerClick(data));
         }
 
         /// <summary>Pointer down on target, a drag of delta pixels over the next frames, then up.</summary>
@@ -193,7 +182,6 @@ namespace UnityEngine
             for (int i = 1; i <= moves; i++)
             {
                 Vector2 pos = start + delta * (i / (float)moves);
-                data.delta = pos - data.position;
                 data.position = pos;
                 data.dragging = true;
                 SetPointer(pos);
@@ -249,13 +237,6 @@ namespace UnityEngine
         /// <summary>Input.GetKeyDown(code) is true during the next frame only.</summary>
         public static void PressKey(KeyCode code) { Input.pendingKeys.Add(code); }
 
-        /// <summary>Screen.width and Screen.height (default 1080 x 1920).</summary>
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         /// <summary>Every object in the scene in hierarchy order (roots in creation order, then depth first).</summary>
         public static IEnumerable<GameObject> SceneObjects(bool includeInactive) { return World.SceneObjects(includeInactive).ToList(); }
 
@@ -281,7 +262,6 @@ namespace UnityEngine
             quit = false;
             Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
             Time.timeScale = 1f;
-            SetScreenSize(1080, 1920);
         }
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public interface IPointerExitHandler : IEventSystemHandler
     {
         void OnPointerExit(PointerEventData eventData);
@@ -30,8 +25,6 @@ namespace UnityEngine.EventSystems
         /// <summary>Screen pixels from the bottom-left corner.</summary>
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        /// <summary>The move since the last event.</summary>
-        public Vector2 delta { get; set; }
         public bool dragging { get; set; }
     }
 }

@@ -47,28 +47,19 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public Vector3 velocity;
         /// <summary>Radians per second about the world axes.</summary>
         public Vector3 angularVelocity;
 
+        /// <summary>An impulse on a body of mass 1.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += force;
         }
 
         internal void Integrate(float dt)
@@ -117,9 +108,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
@@ -137,7 +126,7 @@ namespace UnityEngine
                 if (HitBox(ray, c, out d) && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = c };
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, collider = c };
                 }
             }
             return hitInfo.collider != null;

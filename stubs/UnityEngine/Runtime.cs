@@ -23,75 +23,35 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; internal set; }
-        public Vector2 position { get; internal set; }
-        public Vector2 deltaPosition { get; internal set; }
-        public TouchPhase phase { get; internal set; }
-    }
-
     public static class Input
     {
         internal static Vector2 pointer;
-        internal static Vector2 lastPointer;
         internal static bool held;
-        internal static bool heldThisFrame;
-        internal static bool heldPrevFrame;
         internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
 
         /// <summary>True during the one frame after the host pressed the key.</summary>
         public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
 
         public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && heldThisFrame && !heldPrevFrame; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !heldThisFrame && heldPrevFrame; }
 
         public static Vector3 mousePosition { get { return pointer; } }
 
         /// <summary>One touch while the pointer is held.</summary>
         public static int touchCount { get { return held ? 1 : 0; } }
 
-        public static Touch GetTouch(int index)
-        {
-            if (index != 0 || !held)
-            {
-                throw new ArgumentOutOfRangeException(nameof(index));
-            }
-            TouchPhase phase = !heldPrevFrame ? TouchPhase.Began : pointer == lastPointer ? TouchPhase.Stationary : TouchPhase.Moved;
-            return new Touch { position = pointer, deltaPosition = pointer - lastPointer, phase = phase };
-        }
-
         // Called at the start of each frame.
         internal static void BeginFrame()
         {
-            heldPrevFrame = heldThisFrame;
-            heldThisFrame = held;
             frameKeys.Clear();
             frameKeys.UnionWith(pendingKeys);
             pendingKeys.Clear();
         }
 
-        internal static void EndFrame()
-        {
-            lastPointer = pointer;
-        }
-
         internal static void Reset()
         {
-            pointer = lastPointer = Vector2.zero;
-            held = heldThisFrame = heldPrevFrame = false;
+            pointer = Vector2.zero;
+            held = false;
             pendingKeys.Clear();
             frameKeys.Clear();
         }
@@ -99,8 +59,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1080;
-        public static int height { get; internal set; } = 1920;
+        internal static int width { get; } = 1080;
+        public static int height { get; } = 1920;
         public static bool lockCursor { get; set; }
     }
 
@@ -133,10 +93,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
-        public static void LogError(object message) { Write("Error: " + message); }
 
-        private static void Write(string line)
+        internal static void Write(string line)
         {
             if (EngineHost.PrintLog)
             {

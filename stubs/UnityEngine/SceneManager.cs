@@ -1,10 +1,8 @@
-// Stand-in for the Unity engine: scene loading (UnityEngine.SceneManagement), through EngineHost's scene list.
+// Stand-in for the Unity engine: the UnityEngine.SceneManagement namespace, which scripts import; they load
+// scenes through Application.LoadLevel.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>Loads the scene at the end of the frame.</summary>
-        public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestLoad(sceneBuildIndex, null); }
-        public static void LoadScene(string sceneName) { EngineHost.RequestLoad(-1, sceneName); }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         /// <summary>Runs the listeners in the order they were added.</summary>
         public void Invoke()
@@ -55,7 +54,6 @@ namespace UnityEngine.UI
         public Color normalColor { get; set; }
         public Color highlightedColor { get; set; }
         public Color pressedColor { get; set; }
-        public Color disabledColor { get; set; }
         public float colorMultiplier { get; set; }
         public float fadeDuration { get; set; }
     }
@@ -64,13 +62,11 @@ namespace UnityEngine.UI
     {
         private Graphic target;
 
-        public bool interactable = true;
         public ColorBlock colors = new ColorBlock
         {
             normalColor = Color.white,
             highlightedColor = Color.white,
             pressedColor = new Color(0.78f, 0.78f, 0.78f),
-            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
             colorMultiplier = 1f,
             fadeDuration = 0.1f
         };

@@ -8,28 +8,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-        /// <summary>The fields url-encoded.</summary>
-        public byte[] data
-        {
-            get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; }
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
-    }
-
     /// <summary>A GET, or a POST when there is a body, started at once; WWW_HOST_MAP ("host=host:port,...")
     /// sends named hosts to other addresses.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         private static readonly HttpClient client = new HttpClient();
         private readonly Task task;
@@ -40,21 +21,15 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             task = Task.Run(() => Fetch(url, postData, headers));
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         /// <summary>Null while running or when the request succeeded.</summary>
         public string error { get { return isDone ? failure : null; } }
-        public byte[] bytes { get { return isDone && result != null ? result : new byte[0]; } }
+        private byte[] bytes { get { return isDone && result != null ? result : new byte[0]; } }
 
         public string text
         {
@@ -68,10 +43,6 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { return Texture2D.FromBytes(bytes); } }
-
-        public void Dispose()
-        {
-        }
 
         private async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)
         {

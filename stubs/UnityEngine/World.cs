@@ -164,7 +164,7 @@ namespace UnityEngine
             return go;
         }
 
-        // Serialized fields: every field of engine components, public and [SerializeField] ones of scripts.
+        // Serialized fields: every field of engine components, public ones of scripts.
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             Assembly engine = typeof(Object).Assembly;
@@ -177,7 +177,7 @@ namespace UnityEngine
                     bool ownList = f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.GetGenericTypeDefinition() != typeof(List<>);
                     if (ownList || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)
                         || (!isEngine && (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)
-                            || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))))
+                            || !f.IsPublic)))
                     {
                         continue;
                     }
@@ -277,7 +277,7 @@ namespace UnityEngine
                 {
                     e = e.InnerException;
                 }
-                Debug.LogError(e.ToString());
+                Debug.Write("Error: " + e);
             }
         }
 
@@ -293,7 +293,7 @@ namespace UnityEngine
             }
             if (!answered && options == SendMessageOptions.RequireReceiver)
             {
-                Debug.LogError("SendMessage " + name + " has no receiver!");
+                Debug.Write("Error: SendMessage " + name + " has no receiver!");
             }
         }
     }
