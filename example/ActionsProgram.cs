@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// Job L1: the BelveRio.Core NPC actions that no scene uses. An NPC chases a target for a few
+    /// The BelveRio.Core NPC actions that no scene uses. An NPC chases a target for a few
     /// seconds, then its NpcCore runs a wave, a close-combat attack and its death; each start and
     /// end is logged with the time it happened.
     /// </summary>

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// The typed command language of the example (see PLAN.md): each line drives the engine host
+    /// The typed command language of the example (the README's table): each line drives the engine host
     /// and answers with the text to print. No console I/O here, so tests can use it too.
     /// </summary>
     public class CommandRunner

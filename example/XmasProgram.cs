@@ -360,7 +360,7 @@ namespace Example
             ending.EndingMusic.gameObject.SetActive(false);
         }
 
-        /// <summary>The level's moving and tinted props (job X7).</summary>
+        /// <summary>The level's moving and tinted props.</summary>
         static void Props(RectTransform hud)
         {
             var rotator = Build.At<AxisRotator>("Rotator", null, new Vector3(8, 1, 15));

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs A1-A9 of the story-builder app: start, account, followed authors, my stories, story
+    /// The story-builder app's start, account, followed authors, my stories, story
     /// detail and the dialogue and narration editors, driven through the example's app scene.
     /// </summary>
     public class AppAccountAndEditingTests

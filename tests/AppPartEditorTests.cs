@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs A10-A19 of the app: the part editors, the raw import and the characters, driven from
+    /// The app's part editors, the raw import and the characters, driven from
     /// scene 1 as a user taps through them; results are read back from the offline data.
     /// </summary>
     public class AppPartEditorTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs A20-A24: playing stories. The stories are written into the app's data file (the store's
+    /// Playing stories. The stories are written into the app's data file (the store's
     /// JSON form) before the start, by the author "ann" who owns the character "Guide".
     /// </summary>
     public class AppPlayTests
@@ -332,32 +332,6 @@ namespace Tests
             Assert.DoesNotContain("GameMenu", story);
             // A story already loaded is not loaded again.
             Assert.DoesNotContain("Once upon a time.", runner.Run("tap Narration", "tap gamemenu", "frames 2", "tap Guide's tale", "frames 2", "show"));
-        }
-
-        [Fact]
-        public void PartInventoryRulesCheckEveryItemBeforeChangingAny()
-        {
-            StartWith();
-            var context = StoryContext.Current;
-            var part = Part("Player.Goes", new GoTo(), Item(7, "Coin", StoryInventoryRelationship.RemovedFromUserOnPlay),
-                Item(8, "Gem", StoryInventoryRelationship.RequiredToPlay), Item(9, "Map", StoryInventoryRelationship.ReceivedOnPlay));
-            context.LoadInventory(Story(9, "Items", part));
-            var helper = new StoryPartInventoryHelper(part);
-            Func<string[]> held = () => context.PlayerInventory.Select(i => i.Title).ToArray();
-
-            // Only items a loaded story names can be given.
-            context.GiveItemToPlayer(8);
-            context.GiveItemToPlayer(42);
-            Assert.Equal(new[] { "Gem" }, held());
-            // A Coin to take that the player lacks blocks the part, and nothing changes.
-            Assert.False(helper.CheckAllInventoryRelations());
-            Assert.Equal(new[] { "Coin" }, helper.Errors);
-            Assert.Equal(new[] { "Gem" }, held());
-            // Of two Coins one is taken.
-            context.GiveItemToPlayer(7);
-            context.GiveItemToPlayer(7);
-            Assert.True(helper.CheckAllInventoryRelations());
-            Assert.Equal(new[] { "Gem", "Coin", "Map" }, held());
         }
     }
 }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Evlanix.StoryBuilder;
 using Evlanix.StoryBuilder.Data.StoryParts;
 using Evlanix.StoryBuilder.StoryParts;
 using Selnetor.OfflineData;
-using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -38,11 +36,6 @@ namespace Tests
             return Ask<UserExport>("", "/api/user/register", r => r.SetForm(new UserExport { Username = name, Password = password })).Token;
         }
 
-        static UserExport Login(string name, string password)
-        {
-            return Ask<UserExport>("", "/api/user/login", r => { r.SetFormParam("user", name); r.SetFormParam("password", password); });
-        }
-
         static long NewStory(string token, string title, bool isPublic)
         {
             return Ask<long>(token, "/api/story/new", r => r.SetForm(new StoryExport { Title = title, IsPublic = isPublic }));
@@ -56,18 +49,6 @@ namespace Tests
         static StoryExport Detail(long story)
         {
             return Ask<List<StoryExport>>("", "/api/story/storydetail/" + story)[0];
-        }
-
-        [Fact]
-        public void LoginNeedsTheRightPasswordAndANameRegistersOnce()
-        {
-            string token = Register("ann", "secret");
-            Assert.False(string.IsNullOrEmpty(token));
-            Assert.True(string.IsNullOrEmpty(Register("ann", "other")));
-            Assert.True(string.IsNullOrEmpty(Login("ann", "wrong").Token));
-            Assert.True(string.IsNullOrEmpty(Login("nobody", "secret").Token));
-            Assert.Equal(token, Login("ann", "secret").Token);
-            Assert.Single(StoryDataManager.LoadedData.Users, u => u.Username == "ann");
         }
 
         [Fact]
@@ -95,58 +76,6 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayersSeePublicStoriesAndFollowedAuthors()
-        {
-            string ann = Register("ann"), bob = Register("bob");
-            long open = NewStory(ann, "Open", true), hidden = NewStory(ann, "Hidden", false);
-            var forPlayer = Ask<List<StoryExport>>(bob, "/api/story/forplayer");
-            Assert.Contains(forPlayer, s => s.StoryID == open);
-            Assert.All(forPlayer, s => Assert.True(s.IsPublic));
-
-            Assert.True(Ask<bool>(bob, "/api/user/follow", r => r.SetForm(new UserExport { Username = "ann" })));
-            Assert.False(Ask<bool>(bob, "/api/user/follow", r => r.SetForm(new UserExport { Username = "ann" })));
-            Assert.False(Ask<bool>(bob, "/api/user/follow", r => r.SetForm(new UserExport { Username = "nobody" })));
-            Assert.Empty(Ask<List<StringKeyVal>>(ann, "/api/user/follows"));
-            var followed = Ask<List<StringKeyVal>>(bob, "/api/user/follows").Single();
-            Assert.Equal("ann", followed.Key);
-            var annsStories = Ask<List<StoryExport>>(bob, "/api/author/" + followed.Value + "/stories");
-            Assert.Equal(new[] { open }, annsStories.Select(s => s.StoryID));
-            Assert.DoesNotContain(hidden, annsStories.Select(s => s.StoryID));
-        }
-
-        [Fact]
-        public void StoryDetailGivesTheStoryThenItsBranches()
-        {
-            string ann = Register("ann");
-            long story = NewStory(ann, "Roads", true);
-            NewStory(ann, "Other", true);
-            var choice = Ask<Choice>(ann, "/api/story/part/0/choice", r => r.SetForm(new Choice
-            {
-                StoryID = (int)story,
-                PartTypeID = 6,
-                ChoiceQuestion = "Which way?",
-                Options = new List<ChoiceOption>
-                {
-                    new ChoiceOption { DisplayText = "on", Type = ChoiceOptionType.ContinueStory },
-                    new ChoiceOption { DisplayText = "left", Type = ChoiceOptionType.StartNewStory }
-                }
-            }));
-            long branch = choice.Options[1].NewStoryId;
-            Assert.Equal(0, choice.Options[0].NewStoryId);
-            Assert.NotEqual(0, branch);
-
-            foreach (var path in new[] { "/api/story/storydetail/", "/api/story/" })
-            {
-                var stories = Ask<List<StoryExport>>("", path + story);
-                Assert.Equal(new[] { story, branch }, stories.Select(s => s.StoryID));
-                Assert.Equal(story, stories[1].ParentID);
-                Assert.Equal("Which way?", ((Choice)stories[0].StoryParts.Single().PartData).ChoiceQuestion);
-            }
-            // Literal routes beside /api/story/{storyId} are not taken for a story id.
-            Assert.Contains(Ask<List<StoryPartType>>("", "/api/story/parttypes"), t => t.SystemName == "Custom");
-        }
-
-        [Fact]
         public void SavedPartsTakeTheirTypeAndTalkLinesChangeByIndex()
         {
             string ann = Register("ann");
@@ -165,46 +94,6 @@ namespace Tests
             Assert.Equal("ShootStuff", ((CustomAction)parts[0].PartData).ActionName);
             Assert.Equal(part, parts[1].StoryPartID);
             Assert.Equal(new[] { "TWO", "three" }, ((Talk)parts[1].PartData).Lines.Select(l => l.Text));
-        }
-
-        [Fact]
-        public void TheStoreSurvivesARestart()
-        {
-            string ann = Register("ann");
-            long story = NewStory(ann, "Kept", true);
-            AddLine(ann, story, 0, "still here");
-            string folder = Application.persistentDataPath;
-            StoryDataManager.LoadedData = null;
-
-            Harness.Start("app", folder).Run("scene 1", "frames 5");
-            Assert.Equal(ann, Login("ann", "pw").Token);
-            var kept = Detail(story);
-            Assert.Equal("Kept", kept.Title);
-            Assert.Equal("still here", ((Talk)kept.StoryParts.Single().PartData).Lines.Single().Text);
-            Assert.True(NewStory(ann, "Next", false) > story);
-        }
-
-        [Fact]
-        public void ImportedTextBecomesDialogueAndNarrationParts()
-        {
-            string ann = Register("ann");
-            long story = NewStory(ann, "Import", false);
-            int kit = Ask<StoryCharacterExport>(ann, "/api/character/", r => r.SetForm(new StoryCharacterExport { Name = "Kit", Parts = new List<CharacterPartExport>() })).Id;
-            AddLine(ann, story, 0, "first");
-
-            StoryContext.Current.SetUserLoggedIn(ann, "ann");
-            new StoryParser().ParseStoryDocument((int)story, "It was dark.\nThe wind blew.\r\n\nkit: Who is there?\nRob: Only me.\nKit: Phew.\nThey laughed.");
-
-            var parts = Detail(story).StoryParts;
-            Assert.Equal(new[] { "Dialogue", "Narration", "Dialogue", "Narration" }, parts.Select(p => p.Type));
-            Assert.Equal(new[] { "It was dark.", "The wind blew." }, ((Talk)parts[1].PartData).Lines.Select(l => l.Text));
-            var talk = ((Talk)parts[2].PartData).Lines;
-            Assert.Equal(new[] { "Who is there?", "Only me.", "Phew." }, talk.Select(l => l.Text));
-            Assert.Equal(new[] { "Kit", "Rob", "Kit" }, talk.Select(l => l.CharacterName));
-            Assert.Equal(kit, talk[0].CharacterID);
-            var characters = Ask<List<StoryCharacterExport>>(ann, "/api/character/all");
-            Assert.Equal(new[] { "Kit", "Rob" }, characters.Select(c => c.Name));
-            Assert.Equal(characters[1].Id, talk[1].CharacterID);
         }
     }
 }

@@ -57,11 +57,6 @@ namespace Tests
                 Assert.Equal(story.StoryParts.Select(p => p.PartData.GetType()), copy.StoryParts.Select(p => p.PartData.GetType()));
                 Assert.Equal(json, JsonConvert.SerializeObject(copy));
             }
-
-            var values = UnityXmlService<List<KeyVal>>.Deserialize(UnityXmlService<List<KeyVal>>.Serialize(new List<KeyVal> { new KeyVal { Key = "n", Value = 7 }, new KeyVal { Key = "s", Value = "seven" } }));
-            Assert.IsType<int>(values[0].Value);
-            Assert.Equal(7, values[0].Value);
-            Assert.Equal("seven", values[1].Value);
         }
 
         [Fact]

@@ -1,10 +1,3 @@
-// Scene set-up: one object carries MobileUIManager (ApplicationBackground, GameSceneParent) and this
-// manager. Screens lists every screen and modal: Name, and Screen = its RectTransform, built inactive,
-// with the page component (UiActivated/UiDeactivated) on that object itself, not on a child; screens
-// are not nested in one another. Header is the MobileUIHeader (Title, BackButton, MenuButton); Menu
-// (AppMenu) or ShoppingMenu (ShoppingListAppMenu) is the app menu, built inactive outside the screens
-// and the background. Controls found by a one-argument SetClickHandler must be active when the page
-// first initializes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +5,13 @@ using UnityEngine.UI;
 
 namespace Selnetor
 {
+    /// <summary>
+    /// Sits on one object with MobileUIManager. Screens lists every screen and modal by name, each an
+    /// inactive RectTransform carrying its page component (UiActivated/UiDeactivated) itself; screens
+    /// are not nested. Header is the MobileUIHeader; Menu or ShoppingMenu the app menu, built inactive
+    /// outside the screens. Controls found by a one-argument SetClickHandler must be active when the
+    /// page first initializes.
+    /// </summary>
     public class UIScreenManager : MonoBehaviour
     {
         public enum UiMode
