@@ -208,7 +208,7 @@ namespace Example
             var pointer = new Vector2(screen.x, screen.y);
             EngineHost.SetPointer(pointer);
             // EngineHost.Tap would press at the map's own position, so the press is sent here.
-            map.OnPointerDown(new PointerEventData { position = pointer, pressPosition = pointer });
+            map.OnPointerDown(new PointerEventData { position = pointer });
             EngineHost.Step();
             return "";
         }

@@ -163,7 +163,7 @@ namespace UnityEngine
                 return;
             }
             GameObject handler = HandlerObject(target);
-            var data = new PointerEventData { position = pos, pressPosition = pos };
+            var data = new PointerEventData { position = pos };
             Send<IPointerDownHandler>(handler, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(handler, h => h.OnPointerUp(data));
         }
@@ -174,7 +174,7 @@ namespace UnityEngine
             const int moves = 5;
             Vector2 start = ScreenPosition(target);
             GameObject handler = HandlerObject(target);
-            var data = new PointerEventData { position = start, pressPosition = start };
+            var data = new PointerEventData { position = start };
             SetPointer(start);
             Input.held = true;
             Send<IPointerDownHandler>(handler, h => h.OnPointerDown(data));

@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
     {
         /// <summary>Screen pixels from the bottom-left corner.</summary>
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
         public bool dragging { get; set; }
     }
 }
