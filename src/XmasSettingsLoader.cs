@@ -38,12 +38,14 @@ public class XmasSettingsLoader : MonoBehaviour
             string settingsPath = GetSettingsFilePath();
             string line = File.ReadAllText(settingsPath);
 
-            // The file holds five space-separated numbers in this order: difficulty, invertY as 1
-            // or 0, sensitivity, smoothing and music volume. The defaults would be written as "1 0
-            // 0.5 0.5 0.8".
+            // The file holds six space-separated numbers in this order: difficulty, invertY as 1
+            // or 0, sensitivity, smoothing, music volume and sound effects volume. The defaults
+            // would be written as "1 0 0.5 0.5 0.8 1". A file of five keeps the sound effects
+            // volume as it is.
             string[] data = line.Split(' ');
             // Tokens that fail to parse are dropped. With fewer than five numbers an index below
-            // throws, and Start then applies the defaults to every option.
+            // throws, and Start then applies the defaults to every option but the sound effects
+            // volume.
             float[] numbers = ParseFloats(data);
 
             XmasGameOptions.Instance.Difficulty = (int)numbers[0];
@@ -51,6 +53,7 @@ public class XmasSettingsLoader : MonoBehaviour
             XmasGameOptions.Instance.LookSensitivity = numbers[2];
             XmasGameOptions.Instance.LookSmoothing = numbers[3];
             XmasGameOptions.Instance.MusicVolume = numbers[4];
+            if (numbers.Length > 5) XmasGameOptions.Instance.SFXVolume = numbers[5];
             return true;
         }
         catch (System.Exception ex)
@@ -61,7 +64,7 @@ public class XmasSettingsLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the same five-number format that LoadSettingsFromFile reads. Failures are only
+    /// Writes the same six-number format that LoadSettingsFromFile reads. Failures are only
     /// logged, and the options stay in memory.
     /// </summary>
     public void SaveSettings()
@@ -74,6 +77,7 @@ public class XmasSettingsLoader : MonoBehaviour
             ValueList.Add(XmasGameOptions.Instance.LookSensitivity);
             ValueList.Add(XmasGameOptions.Instance.LookSmoothing);
             ValueList.Add(XmasGameOptions.Instance.MusicVolume);
+            ValueList.Add(XmasGameOptions.Instance.SFXVolume);
 
 
             string stringData = string.Join(" ", ValueList.Select(x => x.ToString()).ToArray());

@@ -56,6 +56,7 @@ public class xmasOptionsPage : PointAndClickPage
         SetValue(_lookSensitivityButtons, XmasGameOptions.Instance.LookSensitivity);
         SetValue(_lookSmoothButtons, XmasGameOptions.Instance.LookSmoothing);
         SetValue(_musicButtons, XmasGameOptions.Instance.MusicVolume);
+        SetValue(_sfxButtons, XmasGameOptions.Instance.SFXVolume);
     }
 
     public Color SelectionColor = Color.yellow;
@@ -112,6 +113,7 @@ public class xmasOptionsPage : PointAndClickPage
         _lookSensitivityButtons = GetButtons(LookSensitivityButtons);
         _lookSmoothButtons = GetButtons(LookSmoothButtons);
         _musicButtons = GetButtons(MusicButtons);
+        _sfxButtons = GetButtons(SfxButtons);
 
         SubscribeToDifficulty(_difficultyButtons);
         SubscribeToInvert(_invertYButtons);
@@ -126,6 +128,10 @@ public class xmasOptionsPage : PointAndClickPage
         SubscribeToRatioSetting(_musicButtons, x =>
         {
             XmasGameOptions.Instance.MusicVolume = x;
+        });
+        SubscribeToRatioSetting(_sfxButtons, x =>
+        {
+            XmasGameOptions.Instance.SFXVolume = x;
         });
 
         ExitButton.ClickHandler = x =>

@@ -84,20 +84,23 @@ namespace Tests
         public void X2_Options_SavedAndReadNextStart_DifficultyRescalesHeroAndNpcs()
         {
             string folder = Harness.NewDataFolder();
-            Xmas(folder).Run("tap Settings", "tap Hard", "tap Inverted", "tap Music1", "tap Back");
-            Assert.Equal("2 1 0.5 0.5 0.25", File.ReadAllText(Path.Combine(folder, "settings.dat")));
+            Xmas(folder).Run("tap Settings", "tap Hard", "tap Inverted", "tap Music1", "tap Sfx2", "tap Back");
+            Assert.Equal("2 1 0.5 0.5 0.25 0.5", File.ReadAllText(Path.Combine(folder, "settings.dat")));
 
             // A new run starts from other values in memory, so only the file can bring these back.
             XmasGameOptions.Instance.Difficulty = 1;
             XmasGameOptions.Instance.MusicVolume = 1;
+            XmasGameOptions.Instance.SFXVolume = 1;
             CommandRunner runner = Xmas(folder);
             Assert.Equal(2, XmasGameOptions.Instance.Difficulty);
             Assert.True(XmasGameOptions.Instance.InvertY);
             Assert.Equal(0.25f, XmasGameOptions.Instance.MusicVolume);
+            Assert.Equal(0.5f, XmasGameOptions.Instance.SFXVolume);
             runner.Run("tap Settings");
             Assert.Equal(Color.yellow, Get<Image>("Hard").color);
             Assert.Equal(Color.black, Get<Image>("Normal").color);
             Assert.Equal(Color.yellow, Get<Image>("Music1").color);
+            Assert.Equal(Color.yellow, Get<Image>("Sfx2").color);
 
             // Hard: hero 100 x 0.6, regeneration 1 x 0.03, NPCs 50 x 1.5.
             runner.Run("tap Back", "tap Start", "frames 2", "tap Next", "tap Next", "tap Next");
