@@ -151,7 +151,7 @@ public class HystericalPathTargetResolver : PathTargetResolver
             {
                 RunningSounds.AddRange(RunningSoundArray);
                 // Starts at a random sound.
-                RunningSounds.CurrentIndex = UnityEngine.Random.Range(0, RunningSounds.Count - 1);
+                RunningSounds.CurrentIndex = UnityEngine.Random.Range(0, RunningSounds.Count);
 
                 foreach(var rs in RunningSounds)
                 {
@@ -219,7 +219,7 @@ public class HystericalPathTargetResolver : PathTargetResolver
         for (int i = 0; i < totalRandomLocations; i++)
         {
             Times.Add(UnityEngine.Random.Range(minTime, maxTime));
-            Destinations.Add(PossibleDestinations[UnityEngine.Random.Range(0, maxTarget)].transform.position);
+            Destinations.Add(PossibleDestinations[UnityEngine.Random.Range(0, maxTarget + 1)].transform.position);
         }
 
         Times.AllowRollOver = true;

@@ -86,13 +86,15 @@ public class xmasCrowdManager : MonoBehaviour
     private void PlayCurrentNoiseMakerOrNextAvailable()
     {
         // The index wraps to 0 past the end. Destroyed members are skipped by scanning forward
-        // from the index.
+        // from the index, round to the start, and the next tick begins after the one that played.
         if (NoiseMakerIndex >= crowdMembers.Count) NoiseMakerIndex = 0;
-        for (int i = NoiseMakerIndex; i < crowdMembers.Count; i++)
+        for (int n = 0; n < crowdMembers.Count; n++)
         {
+            int i = (NoiseMakerIndex + n) % crowdMembers.Count;
             if (crowdMembers[i] != null)
             {
                 crowdMembers[i].PlayRunningSound();
+                NoiseMakerIndex = i;
                 break;
             }
         }

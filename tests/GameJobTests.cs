@@ -256,6 +256,7 @@ namespace Tests
             Assert.Contains(members, m => m.RunningSoundContainer.GetComponentsInChildren<AudioSource>().Any(a => a.isPlaying));
             runner.Run("frames 30");
             var runPoints = Obj("RunPoints").GetComponentsInChildren<xmasCrowdRunPoint>().Select(p => p.transform.position).ToList();
+            Assert.All(members, m => Assert.Contains(runPoints[2], m.Destinations));
             for (int i = 0; i < members.Length; i++)
             {
                 Assert.Contains(members[i].Destinations.CurrentValue, runPoints);
