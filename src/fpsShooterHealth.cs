@@ -62,7 +62,7 @@ public class fpsShooterHealth : MonoBehaviour, IDifficultySettable
         // range 0.2 to 0.6, a ratio of 0.3 gives 1 - 0.1/0.4 = 0.75, which is mostly FullColor.
         if (ratio >= vector2.x && ratio <= vector2.y)
         {
-            float floop = 0.0f;
+            float floop = 1.0f;
             float dist = ratio - vector2.x;
             float max = vector2.y - vector2.x;
             if (dist != 0.0f)
@@ -77,7 +77,7 @@ public class fpsShooterHealth : MonoBehaviour, IDifficultySettable
         }
         else if (ratio < vector2.x)
         {
-            //it's already full color, no need to assign
+            rectTransform.color = col;
         }
     }
 

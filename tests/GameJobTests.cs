@@ -218,6 +218,11 @@ namespace Tests
             runner.Run("move Hero -3 1 5");
             Assert.Equal(Hero.MaxHealth, Hero.Health);
             Assert.False(Obj("PowerUp").activeSelf);
+
+            // One heavy blow from full health to below the splatter's range shows it in full.
+            Hero.Health = 20;
+            runner.Run("frames 1");
+            Assert.Equal(Color.red, Get<Image>("Splatter").color);
         }
 
         [Fact]
