@@ -366,6 +366,8 @@ namespace Tests
             // The text grows to its lines; colours come from the style sheet and the character.
             Assert.Contains("sizeDelta = (100.0, 48.0)", runner.Run("dump Grower"));
             Assert.Equal(48, Get<LayoutElement>("Grower").preferredHeight);
+            Get<TextGrower>("Grower").Padding = new Vector2(10, 2);
+            Assert.Contains("sizeDelta = (110.0, 50.0)", runner.Run("frames 3", "dump Grower"));
             Assert.Equal(new Color(0.8f, 0.1f, 0.1f, 1), Get<Text>("Styled").color);
             Assert.Equal(new Color(1, 0.8f, 0.7f, 1), Get<MeshRenderer>("HeadModel").material.color);
             Assert.Equal(Color.green, Get<MeshRenderer>("Body").material.color);
