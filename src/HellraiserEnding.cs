@@ -51,12 +51,13 @@ public class HellraiserEnding : MonoBehaviour
 	private void SetUpLights()
 	{
 		// FindObjectsOfType only returns active lights, so StartEnding activates the ending lights
-		// first. They are then removed here so the fade never clamps them.
+		// first. They are then removed here so the fade never clamps them, and their intensity does
+		// not set the level the fade starts from.
 		AllLights = UnityEngine.Object.FindObjectsOfType<Light>().ToList();
 		for (int i = 0; i < AllLights.Count; i++)
 		{
 			var light = AllLights[i];
-			if (light.intensity > highestLight)
+			if (light.intensity > highestLight && !EndingLights.Contains(light))
 				highestLight = light.intensity;
 			if (EndingLights.Contains(light))
 			{

@@ -54,7 +54,7 @@ public class SnowmobileDeathHandler : NpcDeathHandler
     /// </summary>
     public Vector3 RandomAngle(float max)
     {
-        int which = Random.Range(0, 2);
+        int which = Random.Range(0, 3);
         switch (which)
         {
             case 0:

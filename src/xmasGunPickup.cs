@@ -46,7 +46,7 @@ public class xmasGunPickup : MonoBehaviour
         // Unknown set in the inspector means a random type is chosen at start.
         if (Type == NpcHurtType.Unknown)
         {
-            Type = ValidTypes[Random.Range(0, ValidTypes.Length - 1)];
+            Type = ValidTypes[Random.Range(0, ValidTypes.Length)];
         }
 
         // On each expiry the light switches between growing and shrinking. TimeLimit is read again
