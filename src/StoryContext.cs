@@ -458,9 +458,15 @@ public class StoryContext : MonoBehaviour
 
     private void SaveAsynch()
     {
-        // Any write error lands in lastError through WriteFile, and Update shows it once the
-        // thread has finished.
-        WriteFile("playerstate.xml", UnityXmlService<PlayerState>.Serialize(state));
+        // Any write error lands in lastError, and Update shows it once the thread has finished.
+        try
+        {
+            WriteFile("playerstate.xml", UnityXmlService<PlayerState>.Serialize(state));
+        }
+        catch (Exception e)
+        {
+            lastError = e.Message;
+        }
     }
 
     private void LoadSavedState()
@@ -480,8 +486,9 @@ public class StoryContext : MonoBehaviour
         {
             PlayerExperiencePoints = state.ExperiencePoints;
             PlayerInventory = state.Inventory;
-            // Story progress and the saved position are written to the file but not restored here.
+            // The saved position is written to the file but not restored here.
             PlayerAccomplishments = state.Accomplishments;
+            StoryProgress = state.StoryStatus.ToDictionary(x => x.StoryId);
         }
     }
 
@@ -494,9 +501,10 @@ public class StoryContext : MonoBehaviour
         }
         catch (Exception e)
         {
-            // Failures are recorded rather than thrown, so callers such as SaveSecurityToken never
-            // reach their own catch for IO errors.
+            // Failures are recorded and thrown on, so callers such as SaveSecurityToken reach
+            // their own catch for IO errors.
             lastError = e.Message;
+            throw;
         }
     }
 
@@ -527,13 +535,13 @@ public class StoryContext : MonoBehaviour
             Inventory = PlayerInventory.Select(x => x).ToList(),
             PlayerPosition = new Evlanix.StoryBuilder.Data.StoryParts.VectorF3(BelveRio.Core.PlayerUtility.Current.transform.position.x, BelveRio.Core.PlayerUtility.Current.transform.position.y, BelveRio.Core.PlayerUtility.Current.transform.position.z),
             StoryStatus = GetStoryStats(),
-            Accomplishments = PlayerAccomplishments
+            Accomplishments = PlayerAccomplishments.ToList()
         };
     }
 
     private List<StoryProgress> GetStoryStats()
     {
-        return StoryProgress.Select(kv => kv.Value).ToList();
+        return StoryProgress.Select(kv => new StoryProgress { StoryId = kv.Key, Completed = kv.Value.Completed, CompletedStoryPartIndicies = kv.Value.CompletedStoryPartIndicies.ToList() }).ToList();
     }
 
     public static string GetiPhoneDocumentsPath()

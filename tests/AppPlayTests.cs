@@ -330,6 +330,8 @@ namespace Tests
             string story = runner.Run("tap Guide's tale", "frames 2", "show");
             Assert.Contains("button Narration: \"Once upon a time.\"", story);
             Assert.DoesNotContain("GameMenu", story);
+            // The intro's progress from the first run is saved again.
+            Assert.Contains("<StoryId>1</StoryId>", SavedState(runner));
             // A story already loaded is not loaded again.
             Assert.DoesNotContain("Once upon a time.", runner.Run("tap Narration", "tap gamemenu", "frames 2", "tap Guide's tale", "frames 2", "show"));
         }
