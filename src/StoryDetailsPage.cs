@@ -50,7 +50,7 @@ public class StoryDetailsPage : BindableListBase<StoryPartItem, StoryExportPart>
         if (pageKey == "Custom")
         {
             var custom = item.Data.PartData as CustomAction;
-            if (custom != null && PartTypePages.ContainsKey(custom.ActionName))
+            if (custom != null && custom.ActionName != null && PartTypePages.ContainsKey(custom.ActionName))
             {
                 pageKey = custom.ActionName;
             }

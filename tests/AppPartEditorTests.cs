@@ -194,6 +194,11 @@ namespace Tests
             Assert.Equal("Shiny", custom.DisplayText);
             Assert.Equal(new[] { 10f, 20f }, custom.Locations.Select(l => (float)System.Math.Round(l.Position.X)));
             Assert.Equal(new[] { "Colour=blue", "size=3" }, custom.Properties.Select(p => p.Key + "=" + p.Value));
+
+            // A new custom part saved from its locations page, still without a name, reopens.
+            shown = runner.Run("tap add", "frames 3", "tap a custom action", "frames 5", "tap locations", "frames 3",
+                "mapclick 10 10", "tap save", "frames 5", "tap Back", "frames 5", "tap custom action", "frames 3", "show");
+            Assert.Contains("screens: pCustom", shown);
         }
 
         [Fact]
