@@ -51,7 +51,7 @@ namespace Example
             Form(Page<LogInForm>("Login", "log in"), "login", "username", "password");
             Form(Page<RegisterUserPage>("Register", "register"), "save", "username", "password");
 
-            var account = LeftEnabled(Page<Account>("sbAccount", "account", false));
+            var account = Page<Account>("sbAccount", "account", false);
             Build.View("username", account.transform);
             Build.Button("follows", account.transform, "followed authors");
             Build.Button("password", account.transform, "change password");
@@ -296,8 +296,8 @@ namespace Example
 
         /// <summary>
         /// A screen left enabled in the scene, so its Start runs in the first frame, before the
-        /// screen is first shown: Account builds its view there, NarrationEditPage resets its line and
-        /// CharacterChooserPage its start-up options.
+        /// screen is first shown: NarrationEditPage resets its line there and CharacterChooserPage its
+        /// start-up options.
         /// </summary>
         static T LeftEnabled<T>(T page) where T : Component
         {

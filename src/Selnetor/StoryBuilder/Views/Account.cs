@@ -15,6 +15,7 @@ namespace Selnetor.StoryBuilder.Views
 
         public void Start ()
 		{
+			if (View != null) return;
 			View = new SelnetorUI (this);
 			View.SetClickHandler ("follows", () => View.UI.SwitchToScreen ("FollowedAuthors"));
             View.SetClickHandler("password", () => View.UI.SwitchToScreen("ChangePassword"));
@@ -22,11 +23,12 @@ namespace Selnetor.StoryBuilder.Views
         }
 
 		/// <summary>
-		/// This runs on every activation, so the username shows whoever is logged in now. It
-		/// depends on Start having already created View.
+		/// This runs on every activation, so the username shows whoever is logged in now. A first
+		/// activation before Start runs Start here.
 		/// </summary>
 		public void UiActivated ()
 		{
+			Start ();
 			View.SetViewText ("username", StoryContext.Current.CurrentUsername);
 		}
 
