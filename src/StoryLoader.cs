@@ -454,6 +454,14 @@ public class StoryLoader : MonoBehaviour
 
         Story = story;
 
+        // A second load on this loader replaces the parts and the container of the first.
+        StorySequence.Clear();
+        LoadedParts.Clear();
+        if (StoryContainerObject != null)
+        {
+            Destroy(StoryContainerObject);
+        }
+
         // Every built part is parented under this container.
         GameObject storyContainerObject = new GameObject(string.Format("Story"));
         StoryContainerObject = storyContainerObject;

@@ -69,7 +69,10 @@ public class TextDisplayStoryPart : MonoBehaviour, IGameStoryPart
         this.gameObject.SetActive(false);
         this.StoryDisplay.ClearDisplays();
 
-        TalkCam.gameObject.SetActive(false);
+        if (TalkCam != null)
+        {
+            TalkCam.gameObject.SetActive(false);
+        }
         gameObject.SetActive(false);
         SetCameraActive(PlayerCamera);
 
