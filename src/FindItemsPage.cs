@@ -58,7 +58,7 @@ public class FindItemsPage : MonoBehaviour
         });
 
         View.SetClickHandler("item", InventoryButtonClicked);
-        // Set once at init, so the label is not reset when the page opens again for another part.
+        // The label before any part opens; UiActivated shows the open part's item.
         View.Button["item"].SetButtonText("select item");
     }
 
@@ -84,6 +84,7 @@ public class FindItemsPage : MonoBehaviour
         Init();
         Data = View.UI.GetViewData<StoryExportPart>("part");
         SpecificPart = Data.PartData as FindObject;
+        View.Button["item"].SetButtonText(SpecificPart.Item != null ? SpecificPart.Item.Id.ToString() : "select item");
 
         Map.Bind(SpecificPart.Locations);
         Map.UiActivated();

@@ -215,6 +215,7 @@ public class MapNavigator : MonoBehaviour, IPointerDownHandler
         if (_map3DInstance == null)
         {
             _map3DInstance = Instantiate(MapObject) as MapNavigator3DObject;
+            zoomOriginalY = _map3DInstance.transform.position.y;
         }
         _map3DInstance.gameObject.SetActive(true);
         MobileUIManager.Current.ApplicationBackground.gameObject.SetActive(false);
@@ -222,8 +223,7 @@ public class MapNavigator : MonoBehaviour, IPointerDownHandler
         //set true when starting gameScene
         MobileUIManager.Current.GameSceneParent.gameObject.SetActive(true);
 
-        //ZOOM Setup
-        zoomOriginalY = _map3DInstance.transform.position.y;
+        //ZOOM Setup, around the height the map was made at
         zoomMinY = zoomOriginalY - (ZoomRange * .5f);
         zoomMaxY = zoomOriginalY + (ZoomRange * 1.2f);
         //Zoom END

@@ -56,8 +56,10 @@ public class RawImportPage : MonoBehaviour
         }
         catch (Exception ex)
         {
-            // Any failure is only logged, and the screen goes back as if the import had worked.
+            // A failure is shown and the screen stays open with the pasted text.
             Debug.Log("failed import " + ex.Message);
+            StoryContext.Current.Displays.ShowMessage("failed import " + ex.Message);
+            return;
         }
 
         View.UI.Back();

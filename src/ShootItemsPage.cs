@@ -87,9 +87,12 @@ public class ShootItemsPage : MonoBehaviour
 
         Map.Bind(SpecificPart.Locations);
 
-        // TryParse sets targetId to 0 when parsing fails, so the default of 1 never holds.
-        int targetId = 1;
-        int.TryParse(SpecificPart.GetProperty("target"), out targetId);
+        // A missing or non-numeric "target" shows id 1, the target the story plays with.
+        int targetId;
+        if (!int.TryParse(SpecificPart.GetProperty("target"), out targetId))
+        {
+            targetId = 1;
+        }
 
         var targetReg = Object.FindObjectOfType<ShootTargetRegistry>();
         var target = targetReg.GetTarget(targetId);

@@ -343,9 +343,12 @@ public class CustomActionGetStuff : MonoBehaviour
     public void MakeTarget(MeetingLocation loc)
     {
         string targetId = StoryAction.Data.GetProperty("target");
-        int id = 1;
-        // TryParse writes 0 on failure, so a missing or non-numeric "target" looks up id 0.
-        int.TryParse(targetId, out id);
+        int id;
+        // A missing or non-numeric "target" looks up id 1.
+        if (!int.TryParse(targetId, out id))
+        {
+            id = 1;
+        }
 
         var target = _targetsLookup.GetTarget(id);
         Transform t = Instantiate(target.TargetPrefab, loc.ToVector3(), Quaternion.identity) as Transform;

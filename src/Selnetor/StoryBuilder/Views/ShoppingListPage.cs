@@ -125,7 +125,7 @@ namespace Selnetor.StoryBuilder.Views
         public void LoadData()
         {
             Debug.Log("loading from web");
-            AllStoriesRequest.StartRawRequest(string.Format("http://list.shoppinglist.example/home/list?id=16630", ListUserId));
+            AllStoriesRequest.StartRawRequest(string.Format("http://list.shoppinglist.example/home/list?id={0}", ListUserId));
         }
 
         private string[] ParseTextBlob(string rawText) {
