@@ -243,6 +243,10 @@ namespace Tests
             // The new speaker is built for the character lists.
             shown = runner.Run("tap Menu", "frames 65", "tap mycharacters", "frames 65", "show");
             Assert.Contains("button Row(Clone): \"Bob Stone\"", shown);
+            // The rebuild leaves none of the characters built before it behind.
+            var organizer = Object.FindObjectOfType<DynamicCharacterPartOrganizer>();
+            Assert.All(EngineHost.SceneObjects(true).Where(o => !o.activeSelf).Select(o => o.GetComponent<DynamicCharacter>()).Where(c => c != null),
+                c => Assert.Contains(c, organizer.AllCharacters));
         }
 
         [Fact]
@@ -293,6 +297,7 @@ namespace Tests
             saved = StoryDataManager.LoadedData.Characters[""].Single();
             Assert.Equal("head01", saved.GetPart("Head").ID);
             Assert.Equal("body02", saved.GetPart("Body").ID);
+            Assert.True(built == null, "the build it replaced is destroyed");
         }
 
         /// <summary>

@@ -265,14 +265,15 @@ namespace Selnetor
         }
 
         /// <summary>
-        /// Without merge, all caches are cleared and AllCharacterData takes over the caller's list
-        /// itself, so later registrations change that same list. With merge, ids already cached are
-        /// skipped.
+        /// Without merge, all caches are cleared, their built characters destroyed, and
+        /// AllCharacterData takes over the caller's list itself, so later registrations change that
+        /// same list. With merge, ids already cached are skipped.
         /// </summary>
         public void BuildAndRegisterCharacters(List<StoryCharacterExport> characterData, bool merge)
         {
             if (!merge)
             {
+                AllCharacters.ForEach(x => Destroy(x.gameObject));
                 CharacterIdLookUp.Clear();
                 AllCharacters.Clear();
                 CharacterNameLookUp.Clear();
@@ -303,9 +304,9 @@ namespace Selnetor
         }
 
         /// <summary>
-        /// With overwrite, any previous entry for this id is removed from every cache before the
-        /// new build is added. Without it, an id that is already cached is skipped, although the
-        /// new object has already been built and deactivated.
+        /// With overwrite, any previous entry for this id is removed from every cache and its build
+        /// destroyed before the new build is added. Without it, an id that is already cached is
+        /// skipped, and the new build, already made, is destroyed.
         /// </summary>
         private void BuildAndRegisterSingleCharacter(StoryCharacterExport data, bool overwrite)
         {
@@ -318,13 +319,18 @@ namespace Selnetor
                 if(remove != null)
                 {
                     AllCharacters.Remove(remove);
+                    Destroy(remove.gameObject);
+                    // A renamed character's old name entry goes too, when it points at this build.
+                    if (CharacterNameLookUp.ContainsKey(remove.CharacterName) && CharacterNameLookUp[remove.CharacterName] == remove)
+                    {
+                        CharacterNameLookUp.Remove(remove.CharacterName);
+                    }
                 }
                 if(CharacterIdLookUp.ContainsKey(data.Id))
                 {
                     CharacterIdLookUp.Remove(data.Id);
                 }
-                // This removes by the new name. If the character was renamed, the old name's entry
-                // stays in the lookup.
+                // The new name's entry is replaced as well.
                 if (CharacterNameLookUp.ContainsKey(newCharacter.CharacterName))
                 {
                     CharacterNameLookUp.Remove(newCharacter.CharacterName);
@@ -337,7 +343,7 @@ namespace Selnetor
             }
             else
             {
-                if (CharacterIdLookUp.ContainsKey(data.Id)) { return; }
+                if (CharacterIdLookUp.ContainsKey(data.Id)) { Destroy(newCharacter.gameObject); return; }
             }
 
             // The built character is kept inactive as a template. Callers get active clones from
@@ -438,11 +444,10 @@ namespace Selnetor
 
         public DynamicCharacterPart GetRandomPart(BodyParts partType)
         {
-            // The indexer throws when the type was never registered. A single-part type returns
-            // the shared template, not a copy, unlike the random branch.
-            List<DynamicCharacterPart> parts = PartLookup[partType.ToString()];
+            // A type with no parts gives null. Each branch returns a copy, never the shared template.
+            List<DynamicCharacterPart> parts = GetParts(partType.ToString());
             if (parts.Count < 1) { return null; }
-            if (parts.Count == 1) { return parts[0]; }
+            if (parts.Count == 1) { return Instantiate(parts[0]) as DynamicCharacterPart; }
 
             // can not be null here
             // return a randomly indexed instance of the part
@@ -563,8 +568,7 @@ namespace Selnetor
             GameObject character = new GameObject("character");
             character.transform.position = StartPos;
 
-            // Single-part types come back as shared templates, and parenting below moves those
-            // templates into this character.
+            // Each part is a copy, so parenting below leaves the templates in place.
             DynamicCharacterPart body = GetRandomPart(BodyParts.Body);
             DynamicCharacterPart head = GetRandomPart(BodyParts.Head);
             DynamicCharacterPart armRight = GetRandomPart(BodyParts.ArmRight);
