@@ -88,8 +88,8 @@ public class CharacterChooserPage : MonoBehaviour
 
     private bool hasInitialized;
     /// <summary>
-    /// Runs once, from Start or UiActivated, whichever comes first; that run replaces StartUp with
-    /// single-select defaults.
+    /// Runs once, from Start or UiActivated, whichever comes first; that run gives StartUp
+    /// single-select defaults unless a Show method has already set it.
     /// </summary>
     public void Init()
     {
@@ -100,7 +100,7 @@ public class CharacterChooserPage : MonoBehaviour
         hasInitialized = true;
 
         View = new SelnetorUI(this);
-        StartUp = new ChooserPageStartUp
+        StartUp = StartUp ?? new ChooserPageStartUp
         {
             Mode = GridMode.SingleSelect
         };

@@ -341,6 +341,16 @@ namespace Tests
             Assert.All(cells, c => Assert.False(c.IsSelected));
             EngineHost.Tap(cells[2].gameObject);
             Assert.Same(cells[2], picked);
+
+            // Hidden until its first opening, as the other modals are: the multi pick still saves.
+            EngineHost.LoadScene(1);
+            ui = MobileUIManager.Current.Manager;
+            ui.GetScreenByName("CharacterChooser").SetActive(false);
+            runner.Run("frames 3");
+            chosen = null;
+            CharacterChooserPage.ShowForMultiSelect("CharacterChooser", new List<string>(), ids => chosen = ids);
+            runner.Run("frames 2", "tap Save");
+            Assert.NotNull(chosen);
         }
     }
 }
