@@ -180,9 +180,10 @@ public class CharacterBuilderPage : MonoBehaviour
         PartNameText.text = CharacterPartList.CurrentValue;
 
         // A missing part type is added in white with the organizer's first part of that type; the
-        // selected list entry then overrides its ID and name.
+        // selected list entry then overrides its ID and name. A type the organizer has no parts
+        // for has no list: nothing is added or selected for it.
         var character = Character.GetPart(CharacterPartList.CurrentValue);
-        if (character == null)
+        if (character == null && PartLists.ContainsKey(CharacterPartList.CurrentValue))
         {
             character = new CharacterPartExport();
             character.Color = "ffffff";
@@ -193,9 +194,13 @@ public class CharacterBuilderPage : MonoBehaviour
             Character.Parts.Add(character);
         }
 
-        PartNameText.color = ColorHelper.HexToColor(character.Color);
+        PartNameText.color = ColorHelper.HexToColor(character != null ? character.Color : "ffffff");
 
-        var part = partOrginzer.GetPart(CharacterPartList.CurrentValue, PartLists[CharacterPartList.CurrentValue].CurrentValue);
+        DynamicCharacterPart part = null;
+        if (PartLists.ContainsKey(CharacterPartList.CurrentValue))
+        {
+            part = partOrginzer.GetPart(CharacterPartList.CurrentValue, PartLists[CharacterPartList.CurrentValue].CurrentValue);
+        }
         if (part != null)
         {
             character.ID = part.PartID;

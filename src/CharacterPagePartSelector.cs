@@ -77,7 +77,11 @@ public class CharacterPagePartSelector : MonoBehaviour
 		// The index is looked up before the part list is cycled, then made current so
 		// SetPartSelector refreshes with this part type selected.
 		var index = parentPage.CharacterPartList.IndexOf(PartType.ToString());
-		buttonAction(parentPage.PartLists[PartType.ToString()]);
+		// A part type with no parts in the organizer has no list to cycle.
+		if (parentPage.PartLists.ContainsKey(PartType.ToString()))
+		{
+			buttonAction(parentPage.PartLists[PartType.ToString()]);
+		}
 		parentPage.CharacterPartList.CurrentIndex = index;
 		parentPage.SetPartSelector();
 	}
