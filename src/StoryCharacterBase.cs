@@ -34,7 +34,8 @@ public class StoryCharacterBase : MonoBehaviour {
     public Transform CharacterFront;
 
     /// <summary>
-    /// Limits on the head's local yaw, in degrees, on Unity's 0 to 360 euler scale.
+    /// Limits on the head's local yaw, in degrees, on Unity's 0 to 360 euler scale: from 0 in front
+    /// the head turns up to yRangeLow one way and back to yRangeHigh (280 being -80) the other.
     /// </summary>
     public float yRangeLow = 70;
     public float yRangeHigh = 280;
@@ -126,10 +127,11 @@ public class StoryCharacterBase : MonoBehaviour {
         var x = rotation.x;
         var y = rotation.y;
         var z = rotation.z;
-        if (y < yRangeLow) {
+        var middle = (yRangeLow + yRangeHigh) / 2;
+        if (y > yRangeLow && y <= middle) {
             y = yRangeLow;
         }
-        if (y > yRangeHigh) {
+        if (y < yRangeHigh && y > middle) {
             y = yRangeHigh;
         }
         return new Vector3(x, y, z);
@@ -176,8 +178,8 @@ public class StoryCharacterBase : MonoBehaviour {
             // Each frame moves only headMoveSpeed of the step. With 0.04 of an 8 degree step, that
             // is about 0.32 degrees per frame.
             HeadTransform.rotation = Quaternion.Lerp(HeadTransform.rotation, lookAtRotation, headMoveSpeed);
-            // The clamp is applied after turning, on local angles, so the yaw stays between
-            // yRangeLow and yRangeHigh.
+            // The clamp is applied after turning, on local angles, so the yaw stays out of the
+            // arc behind, between yRangeLow and yRangeHigh.
             HeadTransform.localRotation = Quaternion.Euler(ClampHeadRotation(HeadTransform.localRotation.eulerAngles));
         }
     }
@@ -214,8 +216,11 @@ public class StoryCharacterBase : MonoBehaviour {
     /// </summary>
     public void SetUniqueMaterials(params MeshRenderer[] renderers) {
         foreach (var item in renderers) {
-            int index = item.materials.Length - 1;
-            item.materials[index] = new Material(item.sharedMaterials[index]);
+            // materials hands back a copy of the array, so the new material goes in through its setter.
+            var materials = item.materials;
+            int index = materials.Length - 1;
+            materials[index] = new Material(item.sharedMaterials[index]);
+            item.materials = materials;
         }
     }
 

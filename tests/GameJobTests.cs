@@ -360,8 +360,12 @@ namespace Tests
             Assert.Equal(new Color(0.8f, 0.1f, 0.1f, 1), Get<Text>("Styled").color);
             Assert.Equal(new Color(1, 0.8f, 0.7f, 1), Get<MeshRenderer>("HeadModel").material.color);
             Assert.Equal(Color.green, Get<MeshRenderer>("Body").material.color);
-            // The head turns toward the camera, which stands behind it to the right (yaw 146).
+            // The head turns toward the camera, which stands behind it to the right (yaw 146), as far
+            // as its limit of 70.
             Assert.InRange(head.localEulerAngles.y, look + 10, 147);
+            // With the camera in front of it, the head comes round to face it.
+            runner.Run("move Hero -4 1 16", "frames 450");
+            Assert.True(head.localEulerAngles.y < 10 || head.localEulerAngles.y > 350, "yaw " + head.localEulerAngles.y);
 
             // Key I saves the hero's point to the gathering file.
             string file = RailShooterPointGathering.FilePath;
