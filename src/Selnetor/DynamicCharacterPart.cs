@@ -47,16 +47,20 @@ namespace Selnetor {
 						if (ccr.materials != null && ccr.materials.Length > 0) {
 							// With FullyColorModel every material slot gets its own copy;
 							// otherwise only the last slot does, matching what SetColor tints.
+							// materials hands back a copy of the array, so the copies go in
+							// through its setter.
+							var materials = ccr.materials;
 							if (this.FullyColorModel) {
-								for (int i = 0; i < ccr.materials.Length; i++) {
-									if (ccr.materials[i] != null)
-										ccr.materials[i] = new Material(ccr.materials[i]);
+								for (int i = 0; i < materials.Length; i++) {
+									if (materials[i] != null)
+										materials[i] = new Material(materials[i]);
 								}
 							}
 							else {
-								var ln = ccr.materials.Length - 1;
-								ccr.materials[ln] = new Material(ccr.materials[ln]);
+								var ln = materials.Length - 1;
+								materials[ln] = new Material(materials[ln]);
 							}
+							ccr.materials = materials;
 						}
 					}
 				}

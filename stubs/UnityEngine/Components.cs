@@ -93,6 +93,11 @@ namespace UnityEngine
                 Instance();
                 return sharedMaterials;
             }
+            set
+            {
+                sharedMaterials = value;
+                instanced = true;
+            }
         }
 
         private void Instance()
