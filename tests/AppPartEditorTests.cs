@@ -248,6 +248,10 @@ namespace Tests
             // The new speaker is built for the character lists.
             shown = runner.Run("tap Menu", "frames 65", "tap mycharacters", "frames 65", "show");
             Assert.Contains("button Row(Clone): \"Bob Stone\"", shown);
+            // The rebuild leaves none of the characters built before it behind.
+            var organizer = Object.FindObjectOfType<DynamicCharacterPartOrganizer>();
+            Assert.All(EngineHost.SceneObjects(true).Where(o => !o.activeSelf).Select(o => o.GetComponent<DynamicCharacter>()).Where(c => c != null),
+                c => Assert.Contains(c, organizer.AllCharacters));
         }
 
         [Fact]
@@ -298,6 +302,7 @@ namespace Tests
             saved = StoryDataManager.LoadedData.Characters[""].Single();
             Assert.Equal("head01", saved.GetPart("Head").ID);
             Assert.Equal("body02", saved.GetPart("Body").ID);
+            Assert.True(built == null, "the build it replaced is destroyed");
         }
 
         /// <summary>
@@ -341,6 +346,16 @@ namespace Tests
             Assert.All(cells, c => Assert.False(c.IsSelected));
             EngineHost.Tap(cells[2].gameObject);
             Assert.Same(cells[2], picked);
+
+            // Hidden until its first opening, as the other modals are: the multi pick still saves.
+            EngineHost.LoadScene(1);
+            ui = MobileUIManager.Current.Manager;
+            ui.GetScreenByName("CharacterChooser").SetActive(false);
+            runner.Run("frames 3");
+            chosen = null;
+            CharacterChooserPage.ShowForMultiSelect("CharacterChooser", new List<string>(), ids => chosen = ids);
+            runner.Run("frames 2", "tap Save");
+            Assert.NotNull(chosen);
         }
     }
 }
