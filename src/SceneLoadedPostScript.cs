@@ -39,7 +39,7 @@ public class SceneLoadedPostScript : MonoBehaviour
 
         hasInitialized = true;
 
-        DataSerializer.DataFilePath = string.Format("{0}\\{1}", Application.persistentDataPath, "wssb.dat");
+        DataSerializer.DataFilePath = System.IO.Path.Combine(Application.persistentDataPath, "wssb.dat");
         StoryDataManager.LoggingEnabled = true;
         StoryDataManager.LogAction = (x) => Debug.Log(x);
         RouteManager.BaseUrl = ServiceUrl.IsLocal ? "http://story-local.example" : "http://storybuilder.example";

@@ -15,25 +15,16 @@ namespace Selnetor.OfflineData
         public static Func<OfflineDataStore, string> SerializeDataMethod { get; set; }
 
         /// <summary>
-        /// The path is built with a backslash; on other systems that separator is swapped, so the
-        /// file lands inside the data folder.
-        /// </summary>
-        private static string FilePath
-        {
-            get { return DataFilePath.Replace('\\', Path.DirectorySeparatorChar); }
-        }
-
-        /// <summary>
         /// Null when there is no file yet.
         /// </summary>
         public static OfflineDataStore Load()
         {
-            return File.Exists(FilePath) ? DeserializeDataMethod(File.ReadAllText(FilePath)) : null;
+            return File.Exists(DataFilePath) ? DeserializeDataMethod(File.ReadAllText(DataFilePath)) : null;
         }
 
         public static void Save(OfflineDataStore data)
         {
-            File.WriteAllText(FilePath, SerializeDataMethod(data));
+            File.WriteAllText(DataFilePath, SerializeDataMethod(data));
         }
     }
 }
