@@ -98,7 +98,7 @@ namespace Selnetor
             }
 
 
-            var efx = Instantiate(ExplosionPrefab, transform.position, transform.rotation);
+            Instantiate(ExplosionPrefab, transform.position, transform.rotation);
 
             _santaScale = santa.localScale;
 
