@@ -137,13 +137,13 @@ namespace Selnetor
         {
             if (list == null || id == null) { return null; }
 
-            string id2 = CleanPartID(id);
+            string cleanId = CleanPartID(id);
 
             foreach (DynamicCharacterPart part in list)
             {
                 // Both sides are cleaned and compared ignoring case, so " ab\n" matches "AB".
                 // Template ids are already cleaned by OrganizeParts.
-                if (CleanPartID(part.PartID).Equals(id2, StringComparison.OrdinalIgnoreCase)) { return part; }
+                if (CleanPartID(part.PartID).Equals(cleanId, StringComparison.OrdinalIgnoreCase)) { return part; }
             }
 
             return null;
@@ -153,12 +153,12 @@ namespace Selnetor
         {
             if (list == null || id == null) { return null; }
 
-            string id2 = CleanPartID(id);
+            string cleanId = CleanPartID(id);
 
             // part.ID must not be null, because CleanPartID would throw on it.
             foreach (CharacterPartExport part in list)
             {
-                if (CleanPartID(part.ID).Equals(id2, StringComparison.OrdinalIgnoreCase)) { return part; }
+                if (CleanPartID(part.ID).Equals(cleanId, StringComparison.OrdinalIgnoreCase)) { return part; }
             }
 
             return null;
