@@ -104,9 +104,7 @@ namespace Selnetor {
 
 			// A world-space offset from this part's origin to its connector; zero if the connector
 			// is missing.
-			var dif = ConnectorLookup[connectorName].position - this.transform.position;
-
-			return dif;
+			return ConnectorLookup[connectorName].position - this.transform.position;
 		}
 
 		/// <summary>
