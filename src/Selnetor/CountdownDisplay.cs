@@ -102,10 +102,10 @@ namespace Selnetor
         /// <summary>
         /// 125.7 seconds gives "02:05", and 45 seconds gives "00:45".
         /// </summary>
-        string GetClockTime(float p)
+        string GetClockTime(float totalSeconds)
         {
-            var minutes = (int)(p / 60f);
-            var seconds = p >= 60f ? (int)(p % 60) : (int)p;
+            var minutes = (int)(totalSeconds / 60f);
+            var seconds = totalSeconds >= 60f ? (int)(totalSeconds % 60) : (int)totalSeconds;
 
             return string.Format("{0:00}:{1:00}", minutes, seconds);
 
