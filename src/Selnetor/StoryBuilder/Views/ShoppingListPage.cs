@@ -9,7 +9,7 @@ namespace Selnetor.StoryBuilder.Views
     {
         public static string ListUserId = "16630";
 
-        private UnityXmlService<string> AllStoriesRequest = new UnityXmlService<string>();
+        private UnityXmlService<string> ListRequest = new UnityXmlService<string>();
 
         public RectTransform EmptyDataLine;
 
@@ -125,7 +125,7 @@ namespace Selnetor.StoryBuilder.Views
         public void LoadData()
         {
             Debug.Log("loading from web");
-            AllStoriesRequest.StartRawRequest(string.Format("http://list.shoppinglist.example/home/list?id={0}", ListUserId));
+            ListRequest.StartRawRequest(string.Format("http://list.shoppinglist.example/home/list?id={0}", ListUserId));
         }
 
         private string[] ParseTextBlob(string rawText) {
@@ -137,10 +137,10 @@ namespace Selnetor.StoryBuilder.Views
         {
             // Polled every frame. A finished download replaces and saves the list, so earlier
             // ticks are lost.
-            if (AllStoriesRequest.AttemptResolveReesponse())
+            if (ListRequest.AttemptResolveReesponse())
             {
                
-                string[] list = ParseTextBlob(AllStoriesRequest.DownloadedString);
+                string[] list = ParseTextBlob(ListRequest.DownloadedString);
                 
                 SetAllItems(list);
                 BindData(ShoppingListPage.Items);
