@@ -148,8 +148,8 @@ namespace Selnetor
             // otherwise the pick is dropped.
             if (List != null && List.Count > 0 && this.Character != null && this.Character.Parts.Any(x => x.Part == Type.ToString()))
             {
-                var character = this.Character.Parts.Where(x => x.Part == Type.ToString()).FirstOrDefault();
-                character.Color = color;
+                var part = this.Character.Parts.Where(x => x.Part == Type.ToString()).FirstOrDefault();
+                part.Color = color;
                 buttonBg.color = ColorHelper.HexToColor(color);
                 BarButtonClicked();
             }
