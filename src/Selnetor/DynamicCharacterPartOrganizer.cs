@@ -604,16 +604,16 @@ namespace Selnetor
             return dc;
         }
 
-        private void PositionToPart(DynamicCharacterPart part, DynamicCharacterPart body) 
+        private void PositionToPart(DynamicCharacterPart part, DynamicCharacterPart otherPart) 
         {
-            if (part == null || body == null) { return; }
-            part.PositionTo(body);
+            if (part == null || otherPart == null) { return; }
+            part.PositionTo(otherPart);
         }
 
-        private void SetParent(DynamicCharacterPart part, GameObject obj)
+        private void SetParent(DynamicCharacterPart part, GameObject character)
         {
-            if (part == null || obj == null) { return; }
-            part.transform.SetParent(obj.transform);
+            if (part == null || character == null) { return; }
+            part.transform.SetParent(character.transform);
         }
 
         private void ZeroLocalPos(DynamicCharacterPart part)
