@@ -29,12 +29,11 @@ public class InventoryItemRegistry : MonoBehaviour
 
     private InventoryItemInfo createInventoryItem(InventoryRegistration registration, Vector3 position)
     {
-        var regItem = registration;
         // Returns null when there is no registration or the spawned clone has no InventoryItemInfo
         // component.
-        if (regItem != null)
+        if (registration != null)
         {
-            var objTransform = Instantiate(regItem.Object, position, Quaternion.identity) as Transform;
+            var objTransform = Instantiate(registration.Object, position, Quaternion.identity) as Transform;
             if (objTransform != null)
             {
                 return objTransform.GetComponent<InventoryItemInfo>();
