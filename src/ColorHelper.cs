@@ -6,8 +6,7 @@ public static class ColorHelper
     public static string ColorToHex(Color32 color)
     {
         // Alpha is dropped; (255, 128, 0, any) gives "FF8000".
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
 
     public static Color HexToColor(string hex)
