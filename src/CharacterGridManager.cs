@@ -47,10 +47,10 @@ public class CharacterGridManager : MonoBehaviour
             Items.Clear();
         }
 
-        foreach (var char2 in characters)
+        foreach (var original in characters)
         {
             // Each character is cloned, so the caller keeps its own instances.
-            var character = Instantiate(char2) as DynamicCharacter;
+            var character = Instantiate(original) as DynamicCharacter;
 
             var item = Instantiate(GridItemPrefab) as CharacterGridItem;
             Items.Add(item);
