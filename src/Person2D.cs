@@ -59,9 +59,9 @@ public class Person2D : MonoBehaviour
             {
                 hasSet = true;
                 // A copied material means the texture change does not touch the shared material.
-                var t = new Material(PersonImage.renderer.material);
-                t.mainTexture = tempTex;
-                PersonImage.renderer.material = t;
+                var material = new Material(PersonImage.renderer.material);
+                material.mainTexture = tempTex;
+                PersonImage.renderer.material = material;
                 Debug.Log("set");
             }
         }
