@@ -182,19 +182,19 @@ public class CharacterBuilderPage : MonoBehaviour
         // A missing part type is added in white with the organizer's first part of that type; the
         // selected list entry then overrides its ID and name. A type the organizer has no parts
         // for has no list: nothing is added or selected for it.
-        var character = Character.GetPart(CharacterPartList.CurrentValue);
-        if (character == null && PartLists.ContainsKey(CharacterPartList.CurrentValue))
+        var characterPart = Character.GetPart(CharacterPartList.CurrentValue);
+        if (characterPart == null && PartLists.ContainsKey(CharacterPartList.CurrentValue))
         {
-            character = new CharacterPartExport();
-            character.Color = "ffffff";
-            character.Part = CharacterPartList.CurrentValue;
+            characterPart = new CharacterPartExport();
+            characterPart.Color = "ffffff";
+            characterPart.Part = CharacterPartList.CurrentValue;
             var dpart = partOrginzer.GetParts(CharacterPartList.CurrentValue)[0];
-            character.ID = dpart.PartID;
-            character.Name = dpart.name;
-            Character.Parts.Add(character);
+            characterPart.ID = dpart.PartID;
+            characterPart.Name = dpart.name;
+            Character.Parts.Add(characterPart);
         }
 
-        PartNameText.color = ColorHelper.HexToColor(character != null ? character.Color : "ffffff");
+        PartNameText.color = ColorHelper.HexToColor(characterPart != null ? characterPart.Color : "ffffff");
 
         DynamicCharacterPart part = null;
         if (PartLists.ContainsKey(CharacterPartList.CurrentValue))
@@ -203,8 +203,8 @@ public class CharacterBuilderPage : MonoBehaviour
         }
         if (part != null)
         {
-            character.ID = part.PartID;
-            character.Name = part.name;
+            characterPart.ID = part.PartID;
+            characterPart.Name = part.name;
         }
 
         CharacterBuilderRoom.UpdateCharacter();
