@@ -56,28 +56,28 @@ public class fpsShooterHealth : MonoBehaviour, IDifficultySettable
             PlayerUtility.Hero.Health = PlayerUtility.Hero.MaxHealth;
         }
     }
-    private void ApplyRange(float ratio, Vector2 vector2, Graphic rectTransform, Color col)
+    private void ApplyRange(float ratio, Vector2 range, Graphic splatter, Color col)
     {
         // Inside the range the splatter fades from FullColor at x towards BaseColor at y. With
         // range 0.2 to 0.6, a ratio of 0.3 gives 1 - 0.1/0.4 = 0.75, which is mostly FullColor.
-        if (ratio >= vector2.x && ratio <= vector2.y)
+        if (ratio >= range.x && ratio <= range.y)
         {
-            float floop = 1.0f;
-            float dist = ratio - vector2.x;
-            float max = vector2.y - vector2.x;
+            float blend = 1.0f;
+            float dist = ratio - range.x;
+            float max = range.y - range.x;
             if (dist != 0.0f)
             {
-                floop = 1.0f - (dist / max);
+                blend = 1.0f - (dist / max);
             }
-            rectTransform.color = Color.Lerp(BaseColor, col, floop);
+            splatter.color = Color.Lerp(BaseColor, col, blend);
         }
-        else if (ratio >= vector2.y)
+        else if (ratio >= range.y)
         {
-            rectTransform.color = BaseColor;
+            splatter.color = BaseColor;
         }
-        else if (ratio < vector2.x)
+        else if (ratio < range.x)
         {
-            rectTransform.color = col;
+            splatter.color = col;
         }
     }
 
