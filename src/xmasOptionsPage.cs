@@ -240,7 +240,7 @@ public class xmasOptionsPage : PointAndClickPage
         // the same difficulty.
         NpcCore[] allNpcs = FindObjectsOfType<NpcCore>();
         HeroDifficultyHealthSetter hero = FindObjectOfType<HeroDifficultyHealthSetter>();
-        fpsShooterHealth hrsfps = FindObjectOfType<fpsShooterHealth>();
+        fpsShooterHealth healthRegen = FindObjectOfType<fpsShooterHealth>();
 
         if (allNpcs != null && allNpcs.Length > 0)
         {
@@ -250,9 +250,9 @@ public class xmasOptionsPage : PointAndClickPage
         {
             Setters.Add(hero);
         }
-        if(hrsfps != null)
+        if(healthRegen != null)
         {
-            Setters.Add(hrsfps);
+            Setters.Add(healthRegen);
         }
 
         if (Setters != null)
