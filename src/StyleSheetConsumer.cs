@@ -56,18 +56,18 @@ public class StyleSheetConsumer : MonoBehaviour
         Button buttonElement = GetComponent<Button>();
         if (buttonElement != null && buttonElement.targetGraphic != null)
         {
-            ColorBlock buttonUtilities = new ColorBlock();
-            buttonUtilities.normalColor = rule.ValueColor;
-            buttonUtilities.highlightedColor = rule.ValueColor;
-            buttonUtilities.pressedColor = rule.ValuePressedColor;
-            buttonUtilities.colorMultiplier = 1.0f;
-            buttonUtilities.fadeDuration = 0.13f;
+            ColorBlock buttonColors = new ColorBlock();
+            buttonColors.normalColor = rule.ValueColor;
+            buttonColors.highlightedColor = rule.ValueColor;
+            buttonColors.pressedColor = rule.ValuePressedColor;
+            buttonColors.colorMultiplier = 1.0f;
+            buttonColors.fadeDuration = 0.13f;
             // The button tints its target graphic by multiplying colours, so this image is reset
             // to white to let the ColorBlock colours show unmixed.
             if (image != null)
                 image.color = Color.white;
 
-            buttonElement.colors = buttonUtilities;
+            buttonElement.colors = buttonColors;
         }
     }
 
