@@ -24,8 +24,7 @@ public class RotatingUiElement : MonoBehaviour
         var rotation = new Vector3(0, 0, angle);
         var addRotation = Quaternion.Euler(rotation);
 
-        RectTransform rt = RectTransform;
         // Multiplying on the right adds the turn to the current local rotation.
-        rt.localRotation *= addRotation;
+        RectTransform.localRotation *= addRotation;
     }
 }
