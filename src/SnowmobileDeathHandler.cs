@@ -35,7 +35,7 @@ public class SnowmobileDeathHandler : NpcDeathHandler
         Quaternion snowmobileRotation = (npc.transform.rotation *= Quaternion.Euler(0, 90, 0));
 
         Transform dude = Instantiate(ElfRiderPrefab, dudePosition, transform.rotation) as Transform;
-        Object bang = Instantiate(ExplosionPrefab, transform.position, transform.rotation);
+        Instantiate(ExplosionPrefab, transform.position, transform.rotation);
 
         Transform snowmobile = Instantiate(SnowmobileObject, transform.position, snowmobileRotation) as Transform;
         snowmobile.gameObject.SetActive(true);

@@ -455,7 +455,7 @@ public class CustomActionSparkles : MonoBehaviour
         if (action.Locations!=null)
         foreach (var loc in action.Locations)
         {
-            var go = Instantiate(visual, loc.ToVector3(), Quaternion.identity);
+            Instantiate(visual, loc.ToVector3(), Quaternion.identity);
         }
     }
 	// Use this for initialization
