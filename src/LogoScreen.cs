@@ -18,7 +18,7 @@ public class LogoScreen : MonoBehaviour
     private Graphic ImageGraphic;
     private ActionTimer timer;
 
-    private Vector3 startTop;
+    private Vector3 startScale;
 
     public Action OnFinished { get; set; }
     /// <summary>
@@ -30,7 +30,7 @@ public class LogoScreen : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        startTop = ImageToZoom.localScale;
+        startScale = ImageToZoom.localScale;
         ImageGraphic = ImageToZoom.GetComponent<Graphic>();
 
         timer = new ActionTimer(ZoomTime, OnTimerFinished);
@@ -61,7 +61,7 @@ public class LogoScreen : MonoBehaviour
         {
             if (isZooming)
             {
-                ImageToZoom.localScale = Vector3.Lerp(startTop, Vector3.one, timer.Ratio);
+                ImageToZoom.localScale = Vector3.Lerp(startScale, Vector3.one, timer.Ratio);
             }
             if (isFading)
             {
