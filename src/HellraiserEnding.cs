@@ -84,14 +84,14 @@ public class HellraiserEnding : MonoBehaviour
 		// target is 3.
 		var target = Mathf.Lerp(highestLight, 0, ratio);
 
-		foreach (var invalidLight in AllLights)
+		foreach (var sceneLight in AllLights)
 		{
-			if (invalidLight == null)
+			if (sceneLight == null)
 				continue;
 			// Lights only ever dim. Lights already below the target keep their own intensity.
-			if (invalidLight.intensity < target)
+			if (sceneLight.intensity < target)
 				continue;
-			invalidLight.intensity = target;
+			sceneLight.intensity = target;
 		}
 	}
 
