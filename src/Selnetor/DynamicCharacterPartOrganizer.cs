@@ -194,7 +194,7 @@ namespace Selnetor
                     {
                         if (makeCopies)
                         {
-                            parts.Add(Instantiate(record));
+                            parts.Add(Instantiate(record) as DynamicCharacterPart);
                         }
                         else
                         {
@@ -225,7 +225,7 @@ namespace Selnetor
 
             // The cached original is kept inactive, so the copy has to be activated explicitly.
             // The name and id are copied over because Unity gives a clone the name "X(Clone)".
-            DynamicCharacter newCharacter = Instantiate(original, position, Quaternion.identity);
+            DynamicCharacter newCharacter = Instantiate(original, position, Quaternion.identity) as DynamicCharacter;
             newCharacter.gameObject.SetActive(true);
             newCharacter.gameObject.name = original.CharacterName;
             newCharacter.CharacterName = original.CharacterName;
@@ -244,7 +244,7 @@ namespace Selnetor
             DynamicCharacter original = GetCharacterOriginal(name);
             if (original == null) { return null; }
 
-            DynamicCharacter newCharacter = Instantiate(original, position, Quaternion.identity);
+            DynamicCharacter newCharacter = Instantiate(original, position, Quaternion.identity) as DynamicCharacter;
             newCharacter.gameObject.SetActive(true);
             newCharacter.gameObject.name = original.CharacterName;
             newCharacter.CharacterName = original.CharacterName;
@@ -447,11 +447,11 @@ namespace Selnetor
             // A type with no parts gives null. Each branch returns a copy, never the shared template.
             List<DynamicCharacterPart> parts = GetParts(partType.ToString());
             if (parts.Count < 1) { return null; }
-            if (parts.Count == 1) { return Instantiate(parts[0]); }
+            if (parts.Count == 1) { return Instantiate(parts[0]) as DynamicCharacterPart; }
 
             // can not be null here
             // return a randomly indexed instance of the part
-            return Instantiate(parts[UnityEngine.Random.Range(0, parts.Count)]);
+            return Instantiate(parts[UnityEngine.Random.Range(0, parts.Count)]) as DynamicCharacterPart;
         }
 
         private DynamicCharacterPart GetPart(IEnumerable<DynamicCharacterPart> parts, BodyParts partType)
@@ -461,7 +461,7 @@ namespace Selnetor
             DynamicCharacterPart original = parts.Where(p => p.PartType == partType).FirstOrDefault();
             if (original == null) { return null; }
 
-            DynamicCharacterPart inst = Instantiate(original);
+            DynamicCharacterPart inst = Instantiate(original) as DynamicCharacterPart;
             if (inst == null) { return null; }
 
             inst.gameObject.SetActive(true);
@@ -477,7 +477,7 @@ namespace Selnetor
                 // first registered part.
                 DynamicCharacterPart def = GetPart(type.ToString(), "xxxxxxxxxxxxxxxxxxxxxxxx");
                 if (def == null) { return null; }
-                return Instantiate(def);
+                return Instantiate(def) as DynamicCharacterPart;
             }
             return part;
         }

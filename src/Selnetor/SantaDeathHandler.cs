@@ -83,8 +83,8 @@ namespace Selnetor
         public override bool OnDied(global::BelveRio.Core.NpcCore npc)
         {
             Npc = npc;
-            santa = Instantiate(SantaLaughingPrefab, transform.position, transform.rotation);
-            krampus = Instantiate(KrampusPrefab, transform.position, transform.rotation);
+            santa = Instantiate(SantaLaughingPrefab, transform.position, transform.rotation) as Transform;
+            krampus = Instantiate(KrampusPrefab, transform.position, transform.rotation) as Transform;
             // The prefab's own scale is saved before zeroing; it is the grow target.
             _krampusScale = krampus.localScale;
             krampus.localScale = Vector3.zero;
