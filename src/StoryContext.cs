@@ -107,12 +107,12 @@ public class StoryContext : MonoBehaviour
     {
         try
         {
-            var json = ReadFile("player.xml");
+            var xml = ReadFile("player.xml");
             // A missing file reads back as an empty string and leaves the token unset, so the
             // player stays logged out.
-            if (!string.IsNullOrEmpty(json))
+            if (!string.IsNullOrEmpty(xml))
             {
-                CurrentSecurityToken = UnityXmlService<string>.Deserialize(json);
+                CurrentSecurityToken = UnityXmlService<string>.Deserialize(xml);
             }
         }
         catch (Exception e)
