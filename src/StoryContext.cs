@@ -516,8 +516,7 @@ public class StoryContext : MonoBehaviour
 
             if (File.Exists(path))
             {
-                var contents = File.ReadAllText(path);
-                return contents;
+                return File.ReadAllText(path);
             }
         }
         catch (Exception e)
@@ -546,8 +545,7 @@ public class StoryContext : MonoBehaviour
 
     public static string GetiPhoneDocumentsPath()
     {
-        var dataValue = Application.persistentDataPath;
-        return dataValue;
+        return Application.persistentDataPath;
     }
 
 
