@@ -82,9 +82,9 @@ public class StoryEnd : MonoBehaviour, IGameStoryPart {
         }
        
         // For example, " Sword, Key," becomes "Sword, Key". It is empty when nothing is given.
-        string test = sb.ToString().Trim().TrimEnd(',');
+        string receivedItems = sb.ToString().Trim().TrimEnd(',');
 
-        display.EndDisplay.SetDisplay(EndData.DisplayText, test, EndData.AwardExperiencePoints);
+        display.EndDisplay.SetDisplay(EndData.DisplayText, receivedItems, EndData.AwardExperiencePoints);
         // Closing the end display runs EndPart, which applies the rewards.
         display.EndDisplay.OnEndDisplayClosedCallback = this.EndPart;
     }
