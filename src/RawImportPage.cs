@@ -51,8 +51,8 @@ public class RawImportPage : MonoBehaviour
             // The id is read as long but parsed as int, so values above int range are truncated.
             parser.ParseStoryDocument((int)storyId, strData);
 
-            var charData = UnityEngine.Object.FindObjectOfType<DynamicCharacterPartOrganizer>();
-            charData.BuildAndRegisterCharactersForUser();
+            var partOrganizer = UnityEngine.Object.FindObjectOfType<DynamicCharacterPartOrganizer>();
+            partOrganizer.BuildAndRegisterCharactersForUser();
         }
         catch (Exception ex)
         {

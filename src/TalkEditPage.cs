@@ -85,11 +85,11 @@ public class TalkEditPage : MonoBehaviour
 
     void OnCharactersSelected(System.Collections.Generic.List<int> characterIds)
     {
-        var baseBuilder = FindObjectOfType<DynamicCharacterPartOrganizer>();
+        var partOrganizer = FindObjectOfType<DynamicCharacterPartOrganizer>();
 
         // Only the first selected character is used; an empty list throws.
         var first = characterIds[0];
-        var character = baseBuilder.GetCharacterData(first);
+        var character = partOrganizer.GetCharacterData(first);
         TalkLine.CharacterID = (int)character.Id;
         TalkLine.CharacterName = character.Name;
 
