@@ -90,7 +90,7 @@ public class TalkEditPage : MonoBehaviour
         // Only the first selected character is used; an empty list throws.
         var first = characterIds[0];
         var character = partOrganizer.GetCharacterData(first);
-        TalkLine.CharacterID = (int)character.Id;
+        TalkLine.CharacterID = character.Id;
         TalkLine.CharacterName = character.Name;
 
         View.Button["character"].SetButtonText(TalkLine.CharacterName);
