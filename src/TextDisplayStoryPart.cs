@@ -82,9 +82,9 @@ public class TextDisplayStoryPart : MonoBehaviour, IGameStoryPart
         // Listeners run before the inventory changes below.
         this.OnStoryPartComplete(this);
 
-        bool b;
+        bool itemsTaken;
         // Items are taken from the player before any are given; the out flag is not used here.
-        this.Inventory.TakeItemsFromPlayer(out b);
+        this.Inventory.TakeItemsFromPlayer(out itemsTaken);
 
         this.Inventory.GiveItemsToPlayer();
     }
