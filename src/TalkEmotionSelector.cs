@@ -13,10 +13,10 @@ public class TalkEmotionSelector : MonoBehaviour
     {
         scrollList.BindableList.OnItemClicked = (item) =>
         {
-            int c = 0;
-            // An unparsable value leaves c at 0, so the first emotion is reported.
-            int.TryParse(item.Value.ToString(), out c);
-            OnEmotionSelected(c);
+            int emotion = 0;
+            // An unparsable value leaves emotion at 0, so the first emotion is reported.
+            int.TryParse(item.Value.ToString(), out emotion);
+            OnEmotionSelected(emotion);
         };
 
         var emotions = new List<KeyVal>();
