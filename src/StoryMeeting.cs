@@ -107,9 +107,9 @@ public class StoryMeeting : MonoBehaviour, IGameStoryPart
 
 
         // Places every recorded character, including those skipped in SetCharacters.
-        foreach(KeyValuePair<string, Vector3> cc in CharacterPositions)
+        foreach(KeyValuePair<string, Vector3> characterPosition in CharacterPositions)
         {
-            Story.GetCharacterAtPosition(cc.Key, cc.Value);
+            Story.GetCharacterAtPosition(characterPosition.Key, characterPosition.Value);
         }
 
         
