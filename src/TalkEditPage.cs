@@ -85,12 +85,12 @@ public class TalkEditPage : MonoBehaviour
 
     void OnCharactersSelected(System.Collections.Generic.List<int> characterIds)
     {
-        var baseBuilder = FindObjectOfType<DynamicCharacterPartOrganizer>();
+        var partOrganizer = FindObjectOfType<DynamicCharacterPartOrganizer>();
 
         // Only the first selected character is used; an empty list throws.
         var first = characterIds[0];
-        var character = baseBuilder.GetCharacterData(first);
-        TalkLine.CharacterID = (int)character.Id;
+        var character = partOrganizer.GetCharacterData(first);
+        TalkLine.CharacterID = character.Id;
         TalkLine.CharacterName = character.Name;
 
         View.Button["character"].SetButtonText(TalkLine.CharacterName);
